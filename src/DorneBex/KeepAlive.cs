@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace DorneBex
+{
+public class KeepAlive : MonoBehaviour 
+{
+   void Awake()
+   {
+      DontDestroyOnLoad(gameObject);
+   }
+}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace DorneBex
+{
+    /// <summary>
+    /// Carries no members or behaviour of its own.
+    /// </summary>
+    public class SyranexController : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace DorneBex
+{
+    /// <summary>
+    /// Has no members and does not implement ISocialProvider.
+    /// </summary>
+    public class WSAFacebookProvider : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Values are implicit from 0, so default(UniRateMarketType) is GooglePlay.
+/// </summary>
+public enum UniRateMarketType
+{
+    GooglePlay,
+    AmazonAppstore
+}
