@@ -168,7 +168,7 @@ namespace DorneBex
             // limit is therefore shared by all commands for this instance's lifetime.
             if (m_Retries < m_MaxRetries)
         {
-            StartCoroutine(in_Command.Command, in_Command);
+            StartCoroutine(in_Command.Command, in_Command.Parameters);
         }
             m_Retries++;
         }

@@ -138,7 +138,7 @@ namespace DorneBex
 
 		public Level GetCurrentLevel()
 		{
-			return GetLevel(GetLevelIDBySceneName(SceneManager.GetActiveScene().name));
+			return GetLevel(GetLevelIDBySceneName(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name));
 		}
 
         public int GetNumberOfLevelsBefore(ThemeType in_Theme)

@@ -34,7 +34,7 @@ namespace DorneBex
         private void Start()
         {
             // Music starts only in build index 1 and only with music enabled.
-            if (SceneManager.GetActiveScene().buildIndex == 1 && PlayerData.Instance.IsMusicEnabled)
+            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 1 && PlayerData.Instance.IsMusicEnabled)
             {
                 this.m_Music.Play();
             }
@@ -42,12 +42,12 @@ namespace DorneBex
 
         private void OnEnable()
         {
-            SceneManager.sceneLoaded += OnLevelFinishedLoading;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnLevelFinishedLoading;
         }
 
         private void OnDisable()
         {
-            SceneManager.sceneLoaded -= OnLevelFinishedLoading;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnLevelFinishedLoading;
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace DorneBex
         /// </summary>
         private void OnLevelFinishedLoading(Scene scene, LoadSceneMode mode)
         {
-            if (SceneManager.GetActiveScene().buildIndex == 1 && PlayerData.Instance.IsMusicEnabled)
+            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 1 && PlayerData.Instance.IsMusicEnabled)
             {
                 this.m_Music.Play();
             }

@@ -17,6 +17,7 @@ namespace DorneBex
             if ((m_IsShowAd) && (AdvertisementManager.Instance != null))
             {
                 MenuSound.Instance.StopMusic();
+                AdvertisementManager.Instance.ShowVideoAdInterstitial(Callback);
             }
 
             else

@@ -70,7 +70,7 @@ namespace DorneBex
 			}
 		}
 
-		public void LoadMenu(float in_MinLoadTime)
+		public void LoadMenu(float in_MinLoadTime = 0)
 		{
 			if (!m_IsLoading)
 			{

@@ -1,0 +1,131 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+namespace DorneBex.Play
+{
+	/// <summary>
+	/// The host's part: registers the scenes, starts the game and drives the frame loop from commands
+	/// typed on standard input, printing a status line after each one.
+	/// </summary>
+	public static class Program
+	{
+		#region Public Methods
+
+		public static int Main(string[] in_Args)
+		{
+			Scenes.Register(Array.IndexOf(in_Args, "--debug") >= 0);
+			Host.Start();
+			Console.WriteLine(Status());
+
+			string l_Line;
+			while (!Host.IsQuitRequested && (l_Line = Console.ReadLine()) != null)
+			{
+				if (l_Line.Trim() == "quit")
+				{
+					break;
+				}
+
+				Execute(l_Line);
+				Console.WriteLine(Status());
+			}
+
+			return 0;
+		}
+
+		/// <summary>
+		/// Runs one command: run SECONDS, tap, click NAME, answer rate|remind|decline, tilt X Y Z, fps N.
+		/// </summary>
+		public static void Execute(string in_Command)
+		{
+			string[] l_Words = in_Command.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			string l_Argument = l_Words.Length > 1 ? l_Words[1].Trim() : string.Empty;
+
+			switch (l_Words.Length > 0 ? l_Words[0] : string.Empty)
+			{
+				case "run":
+					Host.Run(Number(l_Argument));
+					break;
+				case "tap":
+					Host.BeginTouch(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
+					Host.Step(2);
+					break;
+				case "click":
+					GameObject l_Target = GameObject.Find(l_Argument);
+					if (l_Target == null)
+					{
+						Console.WriteLine("No active object named " + l_Argument);
+					}
+					else
+					{
+						l_Target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+						Host.Step(1);
+					}
+					break;
+				case "answer":
+					UniRate.Instance.AnswerPrompt(l_Argument == "rate" ? UniRate.Answer.Rate : l_Argument == "remind" ? UniRate.Answer.RemindLater : UniRate.Answer.Decline);
+					Host.Step(1);
+					break;
+				case "tilt":
+					string[] l_Axes = l_Argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					Host.SetAcceleration(new Vector3(Number(l_Axes[0]), Number(l_Axes[1]), Number(l_Axes[2])));
+					Host.Step(1);
+					break;
+				case "fps":
+					Host.FrameTime = 1.0f / Number(l_Argument);
+					break;
+				default:
+					Console.WriteLine("Commands: run SECONDS, tap, click NAME, answer rate|remind|decline, tilt X Y Z, fps N, quit");
+					break;
+			}
+		}
+
+		/// <summary>
+		/// One line: scene, open menu, bear state and position, honey, gelee, game over.
+		/// </summary>
+		public static string Status()
+		{
+			string l_Status = "scene=" + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+			if (Menus.Instance != null)
+			{
+				l_Status += " menu=" + Menus.Instance.CurrentMenuType;
+			}
+
+			BearController l_Bear = BearController.Instance;
+			if (l_Bear != null)
+			{
+				Vector3 l_Position = l_Bear.transform.position;
+				l_Status += " bear=" + l_Bear.CurrentState + "@" + l_Position.x.ToString("0.0", CultureInfo.InvariantCulture) + "," + l_Position.y.ToString("0.0", CultureInfo.InvariantCulture);
+			}
+
+			if (Score.Instance != null)
+			{
+				l_Status += " honey=" + Score.Instance.Honey;
+			}
+
+			if (PlayerData.Instance != null)
+			{
+				l_Status += " gelee=" + PlayerData.Instance.GeleeRoyal;
+			}
+
+			if (GameOver.Instance != null)
+			{
+				l_Status += " gameover=" + GameOver.Instance.IsGameOver;
+			}
+
+			return l_Status;
+		}
+
+		#endregion
+
+		#region Private Methods
+
+		private static float Number(string in_Text)
+		{
+			return float.Parse(in_Text, CultureInfo.InvariantCulture);
+		}
+
+		#endregion
+	}
+}
