@@ -31,6 +31,7 @@ namespace DorneBex.Play
 			g_IsDebug = in_IsDebug;
 			Host.RegisterScene(LOADING_SCENE, BuildLoading);
 			Host.RegisterScene(MENU_SCENE, BuildMenu);
+			RegisterLevels();
 		}
 
 		#endregion
@@ -90,7 +91,7 @@ namespace DorneBex.Play
 
 			if (g_IsDebug)
 			{
-				BuildDebugWindow(l_Camera);
+				BuildDebugWindow();
 			}
 
 			Activate();
@@ -125,11 +126,12 @@ namespace DorneBex.Play
 		}
 
 		/// <summary>
-		/// The debug log window of a development build.
+		/// The debug log window of a development build: a scene root, so that its DontDestroyOnLoad keeps
+		/// just the window; its buttons call Continue, Switch and Scroll.
 		/// </summary>
-		private static void BuildDebugWindow(GameObject in_Parent)
+		private static void BuildDebugWindow()
 		{
-			GameObject l_Window = Child(in_Parent, "DebugGUI");
+			GameObject l_Window = Root("DebugGUI");
 			DebugGUI l_DebugGUI = l_Window.AddComponent<DebugGUI>();
 			l_Window.AddComponent<UIPanel>();
 			GameObject l_Scroll = Child(l_Window, "Scroll View");
@@ -137,23 +139,20 @@ namespace DorneBex.Play
 			Set(l_DebugGUI, "m_Label", Label(l_Scroll, "Log", string.Empty));
 			Set(l_DebugGUI, "m_Sprite", Child(l_Window, "Background").AddComponent<UISprite>());
 			Set(l_DebugGUI, "m_HighlightColor", Color.red);
-			Set(l_DebugGUI, "m_ContinueButton", Child(l_Window, "Continue"));
-			Set(l_DebugGUI, "m_SwitchLabel", Label(Child(l_Window, "Switch"), "SwitchLabel", "Breaks on"));
+			Set(l_DebugGUI, "m_ContinueButton", DebugButton(l_Window, "Continue", l_DebugGUI.Continue));
+			Set(l_DebugGUI, "m_SwitchLabel", Label(DebugButton(l_Window, "Switch", l_DebugGUI.Switch), "SwitchLabel", "Breaks on"));
 			Set(l_DebugGUI, "m_Scroll", l_ScrollView);
-			Set(l_DebugGUI, "m_ScrollLabel", Label(Child(l_Window, "Scroll"), "ScrollLabel", "Auto scroll on"));
+			Set(l_DebugGUI, "m_ScrollLabel", Label(DebugButton(l_Window, "Scroll", l_DebugGUI.Scroll), "ScrollLabel", "Auto scroll on"));
 		}
 
-		#endregion
-
-		#region Scene 1
-
 		/// <summary>
-		/// The main menu.
+		/// A button of the debug window, calling the window's method when clicked.
 		/// </summary>
-		private static void BuildMenu()
+		private static GameObject DebugButton(GameObject in_Window, string in_Name, EventDelegate.Callback in_Callback)
 		{
-			UIRoot();
-			Activate();
+			GameObject l_Button = Child(in_Window, in_Name);
+			EventDelegate.Add(l_Button.AddComponent<UIButton>().onClick, in_Callback);
+			return l_Button;
 		}
 
 		#endregion
