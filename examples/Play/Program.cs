@@ -19,17 +19,14 @@ namespace DorneBex.Play
 			Console.WriteLine(Status());
 
 			string l_Line;
-			while (!Host.IsQuitRequested && (l_Line = Console.ReadLine()) != null)
+			while (!Host.IsQuitRequested && (l_Line = Console.ReadLine()) != null && l_Line.Trim() != "quit")
 			{
-				if (l_Line.Trim() == "quit")
-				{
-					break;
-				}
-
 				Execute(l_Line);
 				Console.WriteLine(Status());
 			}
 
+			// Closing the program quits the application, as closing the game would.
+			Application.Quit();
 			return 0;
 		}
 

@@ -39,12 +39,14 @@ namespace DorneBex.Play
 		#region Scene 0
 
 		/// <summary>
-		/// The persistent managers under one root, and the loading screen that opens the main menu.
+		/// The persistent managers under one kept root, and the loading screen that opens the main menu.
 		/// </summary>
 		private static void BuildLoading()
 		{
-			GameObject l_Managers = Root("Managers");
-			l_Managers.AddComponent<KeepAlive>();
+			GameObject l_Global = Root("Global");
+			l_Global.AddComponent<KeepAlive>();
+			// The managers hang below the kept root, which also holds what is parked out of a scene (the debug window).
+			GameObject l_Managers = Child(l_Global, "Managers");
 			l_Managers.AddComponent<GlobalManager>();
 
 			SceneManager l_SceneManager = Child(l_Managers, "SceneManager").AddComponent<SceneManager>();

@@ -270,9 +270,8 @@ namespace DorneBex
                     l_FriendData.Highscores[level] = -1;
                 }
 
-                // Dictionary.Add throws on an ID already present, as when the list is handled a
-                // second time into the same static data.
-                g_Data.Friends.Add(l_Id, l_FriendData);
+                // A friend already known from an earlier login is replaced.
+                g_Data.Friends[l_Id] = l_FriendData;
 
                 // One Show per friend picture, each later matched by GoSuccess or a retry.
                 BackendLoadingIndicator.Instance.Show();

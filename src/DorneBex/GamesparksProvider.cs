@@ -42,6 +42,7 @@ namespace DorneBex
                     Debug.LogError(errorMessage);
 
                     BackendLoadingIndicator.Instance.GoError();
+                    BackendManager.Instance.Retry(new BackendCommand { Command = "Login", Parameters = new object[] { true } });
                 }
                 else
                 {
@@ -85,6 +86,7 @@ namespace DorneBex
                     Debug.LogError(errorMessage);
 
                     BackendLoadingIndicator.Instance.GoError();
+                    BackendManager.Instance.Retry(new BackendCommand { Command = "LoadHighScores", Parameters = new object[] { true } });
                 }
                 else
                 {
@@ -190,6 +192,7 @@ namespace DorneBex
                     Debug.LogError(errorMessage);
 
                     BackendLoadingIndicator.Instance.GoError();
+                    BackendManager.Instance.Retry(new BackendCommand { Command = "LoadUserData", Parameters = new object[] { true } });
                 }
                 else
                 {
@@ -310,6 +313,7 @@ namespace DorneBex
                     Debug.LogError(errorMessage);
 
                     BackendLoadingIndicator.Instance.GoError();
+                    BackendManager.Instance.Retry(new BackendCommand { Command = "SaveUserData", Parameters = new object[] { true, in_Total, in_Theme, in_ExtraGelee } });
                 }
                 else
                 {

@@ -49,6 +49,8 @@ namespace DorneBex
 
         private string m_LevelPlaceHolder = "123";
 
+        private string m_TitleTemplate = null;
+
         void Update()
         {
             // Rebuilds when the login state changes while the menu's first child is visible.
@@ -87,9 +89,9 @@ namespace DorneBex
             {
                 m_TitleLabel.enabled = true;
                 m_TutorialTitleLabel.enabled = false;
-                // The placeholder disappears after the first replacement, so later updates keep
-                // the first title.
-                m_TitleLabel.text = m_TitleLabel.text.Replace(m_LevelPlaceHolder, level.LevelTitle);
+                // The title with its placeholder is kept, so every update shows its own level.
+                m_TitleTemplate = m_TitleTemplate ?? m_TitleLabel.text;
+                m_TitleLabel.text = m_TitleTemplate.Replace(m_LevelPlaceHolder, level.LevelTitle);
             }
 
             m_HighscoreSingle.SetActive(!SocialManager.IsLoggedIn);
@@ -148,7 +150,7 @@ namespace DorneBex
                     if (!isSelf && score >= friendScore)
                     {
                         GameObject selfEntry = Instantiate(m_HighscoreEntryPrefab);
-                        selfEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, score, SocialManager.Instance.SocialData.UserTexture, index, null);
+                        selfEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, score, SocialManager.Instance.SocialData.UserTexture, index, null, true);
                         selfEntry.transform.parent = m_Grid.transform;
                         selfEntry.transform.localScale = Vector3.one;
 
@@ -182,7 +184,7 @@ namespace DorneBex
                     }
 
                     GameObject selfEntry = Instantiate(m_HighscoreEntryPrefab);
-                    selfEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, score, SocialManager.Instance.SocialData.UserTexture, index, null);
+                    selfEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, score, SocialManager.Instance.SocialData.UserTexture, index, null, true);
                     selfEntry.transform.parent = m_Grid.transform;
                     selfEntry.transform.localScale = Vector3.one;
                 }

@@ -333,7 +333,7 @@ public class VictoryMenu : Menu
 				if (!concatenated && userRankedScore >= friendScore)
 				{
 					highscoreEntry = GameObject.Instantiate(m_HighscoreEntryPrefab) as GameObject;
-					highscoreEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, userRankedScore, SocialManager.Instance.SocialData.UserTexture, lastRanking, null);
+					highscoreEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, userRankedScore, SocialManager.Instance.SocialData.UserTexture, lastRanking, null, true);
 					highscoreEntry.transform.parent = grid.transform;
 					highscoreEntry.transform.localScale = Vector3.one;
 
@@ -359,7 +359,7 @@ public class VictoryMenu : Menu
 			if (!concatenated)
 			{
 				GameObject highscoreEntry = GameObject.Instantiate(m_HighscoreEntryPrefab) as GameObject;
-				highscoreEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, userRankedScore, SocialManager.Instance.SocialData.UserTexture, 1, null);
+				highscoreEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, userRankedScore, SocialManager.Instance.SocialData.UserTexture, 1, null, true);
 				highscoreEntry.transform.parent = grid.transform;
 				highscoreEntry.transform.localScale = Vector3.one;
 			}

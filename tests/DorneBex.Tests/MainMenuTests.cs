@@ -72,7 +72,7 @@ namespace DorneBex.Tests
 			Assert.Equal("10", Text("CostLabel"));
 			Assert.Equal("15", Text("GeleeLabel"));
 			Assert.Contains("menu=NONE gelee=5", Game.Do("click UnlockThemeButton"));
-			Assert.Equal(new[] { "PreviousThemeButton", "LevelButton5", "LevelButton6", "LevelButton7", "LevelButton8", "UnderConstructionButton" }, MapButtons());
+			Assert.Equal(new[] { "PreviousThemeButton", "LevelButton5", "LevelButton6", "LevelButton7", "LevelButton8", "LevelButton9", "LevelButton10", "LevelButton11", "LevelButton12", "UnderConstructionButton" }, MapButtons());
 
 			Assert.Contains("menu=UnderConstruction", Game.Do("click UnderConstructionButton"));
 			Assert.Contains("menu=NONE", Game.Do("click UnderConstructionCancelButton"));
