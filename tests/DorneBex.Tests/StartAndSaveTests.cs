@@ -34,6 +34,21 @@ namespace DorneBex.Tests
 			Assert.Null(GameObject.Find("LoadingScreen"));
 		}
 
+		[Fact]
+		public void ASecondLoadRequestIsRefusedWhileOneRuns()
+		{
+			Game.Reset();
+			Game.Start();
+			Game.Do("run 2.5");
+
+			SceneManager.Instance.LoadLevel(1);
+			SceneManager.Instance.LoadLevel(2);
+			Game.Do("run 1");
+
+			Assert.Equal(LevelConfiguration.Instance.GetLevel(1).SceneName, SceneManager.Instance.CurrentLevel);
+			Assert.False(SceneManager.Instance.IsLoading);
+		}
+
 		#endregion
 
 		#region Save File
