@@ -29,7 +29,7 @@ public class UniRate
 	#endregion
 
 	#region Fields
-	private const string APP_ID = "de.dornebexgames.honeyrun";
+	private const string APP_ID = "com.example.dornebex";
 
 	private static UniRate g_Instance = null;
 

@@ -53,6 +53,11 @@ namespace DorneBex.Play
 					{
 						Console.WriteLine("No active object named " + l_Argument);
 					}
+					else if (l_Target.GetComponent<Collider2D>() != null && !l_Target.GetComponent<Collider2D>().enabled)
+					{
+						// NGUI's camera clicks only what its ray hits: a disabled collider takes no click.
+						Console.WriteLine(l_Argument + " takes no click (collider disabled)");
+					}
 					else
 					{
 						l_Target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

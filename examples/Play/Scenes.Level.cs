@@ -55,9 +55,10 @@ namespace DorneBex.Play
 
 			/// <summary>
 			/// The section spawner's difficulty string per level (0 easy, 1 medium, 2 hard, 3 goal);
-			/// levels past the table take the last one.
+			/// levels past the table take the last one. Each holds the medium sections (one hole and
+			/// one mushroom each) its level's tasks need: two for level 7, three for level 8.
 			/// </summary>
-			private static readonly string[] g_Difficulties = { "003", "0103", "0203", "0223", "0203", "0123", "0003", "01203", "011223" };
+			private static readonly string[] g_Difficulties = { "003", "0103", "0203", "0223", "0203", "0123", "0003", "011203", "0111223", "011223" };
 
 			/// <summary>The piece types a TypeIndex of the platforms and spawners points at.</summary>
 			private static readonly string[] g_TypeNames = { "PlattformLeft", "PlattformMiddle", "PlattformRight", "Decoration", "Bush" };

@@ -353,7 +353,7 @@ namespace DorneBex.Play
 
 			Set(Button<MenuButton>(l_Content, "CreditsButton"), "m_MenuType", MenuType.Credits);
 			Button<RatingButton>(l_Content, "RatingButton");
-			Set(Button<OpenShopURLButton>(l_Content, "OpenShopURLButton"), "m_AndroidAppId", "de.dornebexgames.honeyrun");
+			Set(Button<OpenShopURLButton>(l_Content, "OpenShopURLButton"), "m_AndroidAppId", "com.example.dornebex");
 			Button<TestAdButton>(l_Content, "TestAdButton").gameObject.AddComponent<UIButton>();
 			Set(Button<QuitButton>(l_Content, "QuitButton"), "m_IsShowAd", true);
 			Button<XButton>(l_Content, "OptionsXButton");

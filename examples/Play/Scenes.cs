@@ -142,9 +142,9 @@ namespace DorneBex.Play
 			Set(l_DebugGUI, "m_Sprite", Child(l_Window, "Background").AddComponent<UISprite>());
 			Set(l_DebugGUI, "m_HighlightColor", Color.red);
 			Set(l_DebugGUI, "m_ContinueButton", DebugButton(l_Window, "Continue", l_DebugGUI.Continue));
-			Set(l_DebugGUI, "m_SwitchLabel", Label(DebugButton(l_Window, "Switch", l_DebugGUI.Switch), "SwitchLabel", "Breaks on"));
+			Set(l_DebugGUI, "m_SwitchLabel", Label(DebugButton(l_Window, "Switch", l_DebugGUI.Switch), "SwitchLabel", "Disable breaks"));
 			Set(l_DebugGUI, "m_Scroll", l_ScrollView);
-			Set(l_DebugGUI, "m_ScrollLabel", Label(DebugButton(l_Window, "Scroll", l_DebugGUI.Scroll), "ScrollLabel", "Auto scroll on"));
+			Set(l_DebugGUI, "m_ScrollLabel", Label(DebugButton(l_Window, "Scroll", l_DebugGUI.Scroll), "ScrollLabel", "Manual scroll"));
 		}
 
 		/// <summary>

@@ -48,11 +48,11 @@ namespace DorneBex
 
         private void Update()
         {
-            // Polls every m_CheckInterval seconds instead of every frame; float.MaxValue from
-            // UpdateStatus stops polling for good.
-            if (m_NextCheckTime < Time.time)
+            // Polls every m_CheckInterval real seconds (the menu pauses the game) instead of every
+            // frame; float.MaxValue from UpdateStatus stops polling for good.
+            if (m_NextCheckTime < Time.realtimeSinceStartup)
             {
-                m_NextCheckTime = Time.time + m_CheckInterval;
+                m_NextCheckTime = Time.realtimeSinceStartup + m_CheckInterval;
 
                 if (!m_IsShown)
                 {

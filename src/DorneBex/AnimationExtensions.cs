@@ -26,11 +26,17 @@ namespace DorneBex
 			AnimationState l_State = in_Animation[in_Clip];
 			in_Animation.Play(in_Clip);
 
-			while (in_Animation.IsPlaying(in_Clip))
+			while (true)
 			{
 				yield return null;
 
-				// The clip itself advances by scaled time; this adds what scaled time lacks.
+				if (!in_Animation.IsPlaying(in_Clip))
+				{
+					break;
+				}
+
+				// The clip itself advances by scaled time; this adds what scaled time lacks (not to a clip
+				// that has ended and rewound).
 				l_State.time += (Time.unscaledDeltaTime - Time.deltaTime) * l_State.speed;
 			}
 

@@ -119,6 +119,13 @@ namespace DorneBex
 
         public void SaveHighScore(int in_Level, int in_Score)
         {
+            // Before the backend has signed in, the score waits in the queue.
+            if (!g_Provider.IsLoggedIn)
+            {
+                m_UnsavedHighScores.Enqueue(new HighScore { Level = in_Level, Score = in_Score });
+                return;
+            }
+
             // Wraps one level and score so single and batched saves share one path.
             Dictionary<int, int> dictionary = new Dictionary<int, int>();
             dictionary.Add(in_Level, in_Score);

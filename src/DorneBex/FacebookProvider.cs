@@ -148,6 +148,7 @@ namespace DorneBex
                 if (result.Error != null)
                 {
                     Debug.LogError(result.Error);
+                    callback(null);
                     return;
                 }
                 string url2 = (string)((Dictionary<string, object>)result.ResultDictionary["data"])["url"];

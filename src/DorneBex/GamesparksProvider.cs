@@ -313,7 +313,6 @@ namespace DorneBex
                     Debug.LogError(errorMessage);
 
                     BackendLoadingIndicator.Instance.GoError();
-                    BackendManager.Instance.Retry(new BackendCommand { Command = "SaveUserData", Parameters = new object[] { true, in_Total, in_Theme, in_ExtraGelee } });
                 }
                 else
                 {

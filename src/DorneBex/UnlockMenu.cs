@@ -49,7 +49,7 @@ namespace DorneBex
 
 		/// <summary>
 		/// Shows the next theme's cost and the player's gelee royales, the unlock button when they
-		/// suffice, and the gelee packages of the store.
+		/// suffice, and, while the menu is open, the gelee packages of the store.
 		/// </summary>
 		public void UpdateMenu()
 		{
@@ -61,7 +61,9 @@ namespace DorneBex
 			m_GeleeLabel.text = l_Gelee.ToString();
 			m_UnlockThemeButton.SetActive(l_NextTheme < LevelConfiguration.Instance.Themes.Count && l_Gelee >= l_Costs);
 
-			if (InAppPurchaseManager.Instance != null)
+			// The package buttons need their Awake, which they get with the open menu; a closed menu
+			// fills them when it opens (a purchase may complete at any time).
+			if (InAppPurchaseManager.Instance != null && IsOpen)
 			{
 				for (int i = 0; i < m_BuyPackageButtons.Length; i++)
 				{

@@ -359,7 +359,7 @@ public class VictoryMenu : Menu
 			if (!concatenated)
 			{
 				GameObject highscoreEntry = GameObject.Instantiate(m_HighscoreEntryPrefab) as GameObject;
-				highscoreEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, userRankedScore, SocialManager.Instance.SocialData.UserTexture, 1, null, true);
+				highscoreEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, userRankedScore, SocialManager.Instance.SocialData.UserTexture, lastRanking + 1 + equalRankedSteps, null, true);
 				highscoreEntry.transform.parent = grid.transform;
 				highscoreEntry.transform.localScale = Vector3.one;
 			}

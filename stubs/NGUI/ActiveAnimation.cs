@@ -89,6 +89,12 @@ public class ActiveAnimation : MonoBehaviour
 		if (l_State != null)
 		{
 			l_State.speed = Mathf.Abs(l_State.speed) * (int)l_Active.m_LastDirection;
+
+			// As NGUI does: a reverse play from the start begins at the clip's end.
+			if (l_State.speed < 0f && l_State.time <= 0f)
+			{
+				l_State.time = l_State.length;
+			}
 		}
 
 		if (string.IsNullOrEmpty(in_Clip))

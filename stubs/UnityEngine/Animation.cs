@@ -104,8 +104,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Plays the named clip and stops the others. A clip already playing goes on where it is;
-		/// a clip started with a negative speed at time 0 starts from its end.
+		/// Plays the named clip and stops the others. A clip already playing goes on where it is; a
+		/// clip started with a negative speed at time 0 ends there on its next frame (to play it
+		/// backwards from its end, set its time to its length first).
 		/// </summary>
 		public bool Play(string in_Name)
 		{
@@ -120,8 +121,6 @@ namespace UnityEngine
 			}
 			if (!l_Target.IsPlaying)
 			{
-				if (l_Target.speed < 0f && l_Target.time <= 0f)
-					l_Target.time = l_Target.length;
 				l_Target.IsPlaying = true;
 				l_Target.StartFrame = Time.frameCount;
 			}

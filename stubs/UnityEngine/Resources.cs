@@ -59,12 +59,6 @@ namespace UnityEngine
 			g_Loaded[path] = l_Asset;
 			return l_Asset;
 		}
-
-		/// <summary>The asset at <paramref name="path"/> if it is a <typeparamref name="T"/>, else null.</summary>
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path) as T;
-		}
 		#endregion
 
 		#region Internal Methods

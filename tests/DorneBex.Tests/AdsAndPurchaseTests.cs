@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using DorneBex.Play;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -40,7 +42,10 @@ namespace DorneBex.Tests
 			Game.Do("click HatBoosterButton");
 			Assert.Equal(new[] { BoosterType.Hat }, PlayerData.Instance.ActiveBoosters);
 			Assert.True(GameObject.Find("HatBoosterButtonChecked").GetComponent<UISprite>().enabled);
-			Assert.False(GameObject.Find("HatBoosterButton").GetComponent<BoxCollider2D>().enabled);
+			List<string> l_Logs = MainMenuTests.Logs();
+			Game.Do("click HatBoosterButton");
+			Assert.Empty(l_Logs);
+			Assert.Equal(new[] { BoosterType.Hat }, PlayerData.Instance.ActiveBoosters);
 
 			Game.Do("click PlayButton");
 			Game.Do("run 1");
@@ -124,7 +129,7 @@ namespace DorneBex.Tests
 		#region Branches
 
 		[Fact]
-		public void BoostersStayHiddenBelowTheirLevelOrWithoutAReadyAdAndASkippedAdLeavesThemOff()
+		public void BoostersStayHiddenBelowTheirLevelAndUntilAnAdIsReadyAndASkippedAdLeavesThemOff()
 		{
 			Game.Reset();
 			Game.Start();
@@ -132,22 +137,29 @@ namespace DorneBex.Tests
 			Advertisement.TestIsReady = false;
 			Game.Do("run 2.5");
 			Game.Do("click LevelButton" + Scenes.HAT_BOOSTER_LEVEL);
-			Game.Do("run 3");
-			Advertisement.TestIsReady = true;
-			Game.Do("run 3");
+			Animation l_Hat = GameObject.Find("HatBoosterButton").GetComponent<Animation>();
+			Animation l_Hole = GameObject.Find("HoleBoosterButton").GetComponent<Animation>();
+			Game.Do("run 2.5");
 			List<string> l_Logs = MainMenuTests.Logs();
 			Game.Do("click HatBoosterButton");
+			Assert.Empty(l_Logs);
+			Assert.False(l_Hat.isPlaying);
+			Assert.Equal(0.0f, l_Hat[HAT_CLIP].time);
+
+			Advertisement.TestIsReady = true;
+			Game.Do("run 0.75");
+			Assert.True(l_Hat.isPlaying);
+			Assert.False(l_Hole.isPlaying);
+			Assert.Equal(0.0f, l_Hole[HAT_CLIP].time);
 			Game.Do("click HoleBoosterButton");
 			Assert.Empty(l_Logs);
 
-			Game.Do("click LevelXButton");
 			Advertisement.TestResult = ShowResult.Skipped;
-			Game.Do("click LevelButton" + Scenes.HAT_BOOSTER_LEVEL);
-			Game.Do("run 3");
 			Game.Do("click HatBoosterButton");
 			Assert.Contains("Advertisement: ad 'incentivisedVideoZone' shown, result Skipped", l_Logs);
 			Assert.Empty(PlayerData.Instance.ActiveBoosters);
 			Assert.True(GameObject.Find("HatBoosterButton").GetComponent<BoxCollider2D>().enabled);
+			Assert.False(GameObject.Find("HatBoosterButtonChecked").GetComponent<UISprite>().enabled);
 		}
 
 		[Fact]
@@ -167,6 +179,48 @@ namespace DorneBex.Tests
 			Host.SetField(InAppPurchaseManager.Instance, "m_StoreController", null);
 			Game.Do("click NextThemeButton");
 			Assert.Contains("menu=PurchaseFailed", Game.Do("click BuyPackageButton2"));
+		}
+
+		[Fact]
+		public void APriceStaysWholeWhereItsCurrencySymbolIsUnknownOrNotInIt()
+		{
+			Game.Reset();
+			Game.Start();
+			MainMenuTests.Played(5, 10, 15, 20, 25);
+			Game.Do("run 2.5");
+			InAppPurchaseManager.Instance.Products[0].metaData = Metadata("3,00 CHF", "CHF");
+			InAppPurchaseManager.Instance.Products[1].metaData = Metadata("EUR 2,99", "EUR");
+
+			Game.Do("click NextThemeButton");
+			Assert.Equal(new[] { "3,00 CHF", string.Empty }, new[] { MainMenuTests.Text("BuyPackageButton1Cost"), MainMenuTests.Text("BuyPackageButton1Currency") });
+			Assert.Equal(new[] { "EUR 2,99", string.Empty }, new[] { MainMenuTests.Text("BuyPackageButton2Cost"), MainMenuTests.Text("BuyPackageButton2Currency") });
+		}
+
+		[Fact]
+		public void APurchaseCompletedWhileTheUnlockMenuIsClosedIsGrantedToo()
+		{
+			Game.Reset();
+			Game.Start();
+			MainMenuTests.Played(5, 10, 15, 20, 25);
+			Game.Do("run 2.5");
+
+			Assert.True(StandardPurchasingModule.CompleteTestPurchase("GeleeRoyalePackageSmall"));
+			Assert.Contains("menu=PurchaseSuccess gelee=15", Game.Do("run 0.1"));
+			Game.Do("click PurchaseSuccessCancelButton");
+			Game.Do("click NextThemeButton");
+			Assert.Equal(new[] { "15", "10", "0,99" }, new[] { MainMenuTests.Text("GeleeLabel"), MainMenuTests.Text("BuyPackageButton1Amount"), MainMenuTests.Text("BuyPackageButton1Cost") });
+		}
+
+		#endregion
+
+		#region Helpers
+
+		/// <summary>
+		/// Store data of a product as the store would report it.
+		/// </summary>
+		private static ProductMetadata Metadata(string in_Price, string in_Currency)
+		{
+			return (ProductMetadata)Activator.CreateInstance(typeof(ProductMetadata), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { in_Price, in_Currency }, null);
 		}
 
 		#endregion

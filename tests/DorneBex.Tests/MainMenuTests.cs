@@ -47,8 +47,10 @@ namespace DorneBex.Tests
 			Played(15, 22);
 			Game.Do("run 2.5");
 
-			Assert.Contains("menu=Level ", Game.Do("click LevelButton1"));
+			Assert.Contains("menu=Level ", Game.Do("click LevelButton2"));
 			Assert.Equal(0.0f, Time.timeScale);
+			Assert.Equal("Level 2", Text("TitleLabel"));
+			Game.Do("click LevelButton1");
 			Assert.Equal("Level 1", Text("TitleLabel"));
 			Assert.False(GameObject.Find("TutorialTitleLabel").GetComponent<UILabel>().enabled);
 			Assert.Equal("22", Text("HoneyLabel"));
@@ -122,24 +124,31 @@ namespace DorneBex.Tests
 		[Fact]
 		public void RatingIsOfferedOnReturningAtLevel11AndTheAnswersAreRecorded()
 		{
-			Game.Reset();
+			string l_Folder = Game.Reset();
 			Game.Start();
+			Played(15, 20, 25, 30, 35, 30, 35, 40, 45, 40, 45);
+			PlayerData.Instance.Theme = 1;
+			PlayerData.Instance.Save(false);
+			Game.Reset(l_Folder);
+			Game.Start();
+			List<string> l_Logs = Logs();
 			Game.Do("run 2.5");
 
-			ReturnToMenuAt(11);
+			Game.Do("click LevelButton11");
+			Game.Do("click PlayButton");
+			Game.Do("run 1");
+			Game.Do("click GoButton");
+			Game.Do("click Pause Button");
+			Game.Do("click MainMenuButton");
+			Assert.StartsWith("scene=MainMenu", Game.Do("run 1"));
+			Assert.Equal(2, l_Logs.Count(in_Log => in_Log.StartsWith("UniRate: rating prompt shown")));
 			Game.Do("answer remind");
 			Assert.Equal(11, PlayerData.Instance.RateStatus);
 
-			ReturnToMenuAt(21);
-			Game.Do("answer decline");
-			Assert.Equal(-1, PlayerData.Instance.RateStatus);
-
-			PlayerData.Instance.RateStatus = 0;
 			Game.Do("click OptionsButton");
-			List<string> l_Logs = Logs();
 			Assert.Contains("menu=NONE", Game.Do("click RatingButton"));
 			Assert.Equal(1000, PlayerData.Instance.RateStatus);
-			Assert.Contains(l_Logs, in_Log => in_Log.StartsWith("OpenURL: market://details?id="));
+			Assert.StartsWith("OpenURL: market://details?id=", l_Logs.Last());
 		}
 
 		[Fact]
@@ -155,7 +164,7 @@ namespace DorneBex.Tests
 			string l_Id = PlayerData.Instance.AdvertisingID;
 			Assert.NotEmpty(l_Id);
 			Assert.Contains(l_Logs, in_Log => in_Log.Contains("d=" + SystemInfo.deviceUniqueIdentifier + "&a=" + l_Id));
-			Assert.Contains("OpenURL: market://details?id=de.dornebexgames.honeyrun", l_Logs);
+			Assert.Contains("OpenURL: market://details?id=com.example.dornebex", l_Logs);
 
 			Game.Do("click CreditsButton");
 			Game.Do("click OpenURLButton");
@@ -163,7 +172,7 @@ namespace DorneBex.Tests
 		}
 
 		[Fact]
-		public void TheDebugWindowListsLogsPausesUntilContinueAndIsHiddenDuringTheSceneChange()
+		public void TheDebugWindowListsLogsPausesUntilContinueAndIsHiddenDuringEachSceneChange()
 		{
 			Game.Reset();
 			Game.Start(true);
@@ -181,22 +190,28 @@ namespace DorneBex.Tests
 			Assert.Equal("Auto scroll", Text("ScrollLabel"));
 
 			Debug.LogWarning("a warning");
+			Assert.Equal(Color.red, l_Background.color);
+			Debug.Log("a log");
+			Assert.Equal(Color.white, l_Background.color);
 			Debug.LogError("an error");
 			Assert.Equal(Color.red, l_Background.color);
 			Assert.Contains("#WARN# a warning\n", l_Log.text);
 			Assert.Contains("#ERROR# an error\n", l_Log.text);
 			Assert.Equal(1.0f, Time.timeScale);
 
-			bool l_IsHidden = false;
-			while (SceneManager.Instance.CurrentLevel == Scenes.LOADING_SCENE)
-			{
-				Host.Step();
-				l_IsHidden |= !l_Background.enabled;
-			}
-
-			Assert.True(l_IsHidden);
-			Assert.True(l_Background.enabled);
+			Assert.True(IsHiddenUntil(l_Background, Scenes.MENU_SCENE));
 			Assert.Same(GameObject.Find("UI Root/Camera").transform, l_Log.GetComponentInParent<DebugGUI>().transform.parent);
+
+			Game.Do("click LevelButton0");
+			Game.Do("click PlayButton");
+			Assert.True(IsHiddenUntil(l_Background, LevelConfiguration.Instance.GetLevel(0).SceneName));
+			Assert.Same(GameObject.Find("UI Root").transform, l_Log.GetComponentInParent<DebugGUI>().transform.parent);
+			Game.Do("click GoButton");
+			Game.Do("click Pause Button");
+			Game.Do("click MainMenuButton");
+			Assert.True(IsHiddenUntil(l_Background, Scenes.MENU_SCENE));
+			Assert.Same(GameObject.Find("UI Root/Camera").transform, l_Log.GetComponentInParent<DebugGUI>().transform.parent);
+			Assert.Contains("#ERROR# an error\n", l_Log.text);
 		}
 
 		[Fact]
@@ -275,6 +290,25 @@ namespace DorneBex.Tests
 		}
 
 		[Fact]
+		public void ADeclineEndsThePromptsAndIsKeptWhenTheGameIsClosed()
+		{
+			string l_Folder = Game.Reset();
+			Game.Start();
+			Game.Do("run 2.5");
+
+			ReturnToMenuAt(11);
+			Game.Do("answer decline");
+			Assert.Equal(-1, PlayerData.Instance.RateStatus);
+			ReturnToMenuAt(21);
+			Assert.False(UniRate.Instance.AnswerPrompt(UniRate.Answer.RemindLater));
+
+			Application.Quit();
+			Game.Reset(l_Folder);
+			Game.Start();
+			Assert.Equal(-1, PlayerData.Instance.RateStatus);
+		}
+
+		[Fact]
 		public void TheCloseButtonIsHiddenWhenTheConfigurationSaysSo()
 		{
 			Game.Reset();
@@ -312,6 +346,22 @@ namespace DorneBex.Tests
 			PlayerData.Instance.ActiveLevel = in_Level;
 			SceneManager.Instance.LoadMenu();
 			Game.Do("run 0.5");
+		}
+
+		/// <summary>
+		/// Runs frames until the scene is active; tells whether the debug window was hidden on the way
+		/// and is shown again at the end.
+		/// </summary>
+		private static bool IsHiddenUntil(UISprite in_Background, string in_Scene)
+		{
+			bool l_IsHidden = false;
+			for (int i = 0; i < 600 && SceneManager.Instance.CurrentLevel != in_Scene; i++)
+			{
+				Host.Step();
+				l_IsHidden |= !in_Background.enabled;
+			}
+
+			return l_IsHidden && in_Background.enabled && SceneManager.Instance.CurrentLevel == in_Scene;
 		}
 
 		/// <summary>

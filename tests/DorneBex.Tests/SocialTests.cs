@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -5,14 +6,22 @@ using Xunit;
 namespace DorneBex.Tests
 {
 	/// <summary>
-	/// Social login and online sync on the main menu's side (issue 6): the Facebook button, the
-	/// backend sync, friends on the map and in the Level menu's list; and the rules they rest on.
+	/// Social login and online sync (issue 6): the Facebook button, the backend sync, friends on the map
+	/// and in the Level and victory menus' lists; and the rules and error paths they rest on.
 	/// </summary>
 	public class SocialTests
 	{
 		#region Fields
 
 		private const string PLAYER_ID = "100000000000001";
+
+		private const string TIM = "100000000000002";
+
+		private const string MIA = "100000000000003";
+
+		private const string JONAS = "100000000000004";
+
+		private const string INDICATOR = "Managers/BackendLoadingIndicator";
 
 		private const string FLY_IN = "BackendLoadingIndicator@FlyIn";
 
@@ -23,14 +32,14 @@ namespace DorneBex.Tests
 		#region Jobs
 
 		[Fact]
-		public void TheFacebookButtonLogsInLoadsProfileAndFriendsUnderOneIndicatorAndLogsOut()
+		public void TheFacebookButtonLogsInLoadsProfileAndFriendsUnderOneIndicatorLogsOutAndInAgain()
 		{
 			Game.Reset();
 			Game.Start();
 			Game.Do("run 2.5");
 			Game.Do("click OptionsButton");
 			Assert.NotNull(GameObject.Find("LoginLabel"));
-			Animation l_Indicator = GameObject.Find("Managers/BackendLoadingIndicator").GetComponent<Animation>();
+			Animation l_Indicator = GameObject.Find(INDICATOR).GetComponent<Animation>();
 
 			GameObject.Find("FacebookButton").SendMessage("OnClick");
 			int l_FlyIns = 0;
@@ -45,13 +54,12 @@ namespace DorneBex.Tests
 			}
 
 			Assert.Equal((1, 1), (l_FlyIns, l_FlyOuts));
-			Assert.Equal(1.0f, GameObject.Find("Managers/BackendLoadingIndicator/Success").GetComponent<UISprite>().alpha);
-			Assert.Null(GameObject.Find("Managers/BackendLoadingIndicator/Loading"));
+			Assert.Equal(1.0f, GameObject.Find(INDICATOR + "/Success").GetComponent<UISprite>().alpha);
+			Assert.Null(GameObject.Find(INDICATOR + "/Loading"));
 			Assert.Equal("Lena", SocialManager.Instance.SocialData.UserName);
 			Assert.NotNull(SocialManager.Instance.SocialData.UserTexture);
-			Assert.Equal(new[] { "Jonas", "Mia", "Tim" }, SocialManager.Instance.SocialData.Friends.Values.Where(in_Friend => in_Friend.UserTexture != null).Select(in_Friend => in_Friend.Name).OrderBy(in_Name => in_Name));
+			Assert.Equal(new[] { "Jonas", "Mia", "Tim" }, FriendsWithPictures());
 			Assert.Equal(PLAYER_ID, PlayerData.Instance.FacebookID);
-
 
 			Game.Do("click OptionsButton");
 			Assert.NotNull(GameObject.Find("LogoutLabel"));
@@ -59,40 +67,38 @@ namespace DorneBex.Tests
 			Game.Do("click OptionsButton");
 			Assert.NotNull(GameObject.Find("LoginLabel"));
 			Assert.False(SocialManager.IsLoggedIn);
+
+			// Logging in again in the same session loads the friends known from the first login anew.
+			List<string> l_Problems = Problems();
+			Game.Do("click FacebookButton");
+			Game.Do("run 3");
+			Game.Do("click OptionsButton");
+			Assert.NotNull(GameObject.Find("LogoutLabel"));
+			Assert.Equal(new[] { "Jonas", "Mia", "Tim" }, FriendsWithPictures());
+			Assert.Empty(l_Problems);
 		}
 
 		[Fact]
-		public void TheBackendSyncsScoresAndUserDataBothWaysAfterTheProfile()
+		public void TheBackendSyncsAfterTheProfileAndLaterSavesReachTheServer()
 		{
 			Game.Reset();
 			Game.Start();
-			MainMenuTests.Played(60, 12);
-			PlayerData.Instance.ExtraGelee = 7;
+			MainMenuTests.Played(15, 20, 30, 40, 45);
 			Game.Do("run 2.5");
 			LogIn();
 
-			Assert.Equal(52, SocialManager.Instance.SocialData.Friends["100000000000002"].Highscores[0]);
-			Assert.Equal(-1, SocialManager.Instance.SocialData.Friends["100000000000004"].Highscores[1]);
+			Assert.Equal(52, SocialManager.Instance.SocialData.Friends[TIM].Highscores[0]);
+			Assert.Equal(-1, SocialManager.Instance.SocialData.Friends[JONAS].Highscores[1]);
 
-			PlayerData.Instance.SetScoreForLevel(0, 10);
-			PlayerData.Instance.ExtraGelee = 0;
-			BackendManager.Instance.LoadHighScores();
-			BackendManager.Instance.LoadUserData();
-			Game.Do("run 0.5");
-			Assert.Equal(60, PlayerData.Instance.GetScoreForLevel(0));
-			Assert.Equal(12, PlayerData.Instance.GetScoreForLevel(1));
-			Assert.Equal(7, PlayerData.Instance.ExtraGelee);
-
-			BackendManager.Instance.SaveHighScore(1, 25);
-			PlayerData.Instance.Theme = 1;
-			PlayerData.Instance.Save(true);
+			// Unlocking the next theme saves it online; what the device lost comes back on the next login.
+			Game.Do("click NextThemeButton");
+			Game.Do("click UnlockThemeButton");
 			Game.Do("run 0.5");
 			PlayerData.Instance.Theme = 0;
-			BackendManager.Instance.LoadHighScores();
-			BackendManager.Instance.LoadUserData();
-			Game.Do("run 0.5");
-			Assert.Equal(25, PlayerData.Instance.GetScoreForLevel(1));
+			PlayerData.Instance.SetScoreForLevel(4, 0);
+			LogOutAndIn();
 			Assert.Equal(1, PlayerData.Instance.Theme);
+			Assert.Equal(45, PlayerData.Instance.GetScoreForLevel(4));
 		}
 
 		[Fact]
@@ -111,9 +117,7 @@ namespace DorneBex.Tests
 
 			Game.Do("click LevelButton0");
 			Assert.Null(GameObject.Find("HighscoreSingle"));
-			Transform l_Grid = GameObject.Find("HighscoreGrid").transform;
-			string[] l_Lines = Enumerable.Range(0, l_Grid.childCount).Select(i => Line(l_Grid.GetChild(i))).ToArray();
-			Assert.Equal(new[] { "I. Tim 52 crown", "II. Lena 44", "II. Mia 44", "IV. Jonas 35" }, l_Lines);
+			Assert.Equal(new[] { "I. Tim 52 crown", "II. Lena 44 highlight", "II. Mia 44", "IV. Jonas 35" }, Lines("HighscoreGrid"));
 		}
 
 		#endregion
@@ -150,7 +154,91 @@ namespace DorneBex.Tests
 		}
 
 		[Fact]
-		public void ThePlayerStandsOnTheNextThemeButtonOnceTheirThemeIsDone()
+		public void AFailedFacebookRequestShowsTheErrorFliesOutAndIsRetriedAfterTheDelay()
+		{
+			Game.Reset();
+			Game.Start();
+			Game.Do("run 2.5");
+			Game.Do("click OptionsButton");
+			Game.Do("click FacebookButton");
+
+			// Logged out again before the answers (as the button's second tap does): every request fails.
+			SocialManager.Instance.LoginOrOut();
+			Game.Do("run 0.1");
+			Assert.True(GameObject.Find(INDICATOR + "/Error").GetComponent<Animation>().isPlaying);
+			Game.Do("run 4.7");
+			Assert.Null(GameObject.Find(INDICATOR + "/Loading"));
+			Game.Do("run 0.4");
+			Assert.NotNull(GameObject.Find(INDICATOR + "/Loading"));
+		}
+
+		[Fact]
+		public void EachSyncUploadsHigherLocalScoresAndPushesLargerUserDataBack()
+		{
+			Game.Reset();
+			Game.Start();
+			MainMenuTests.Played(60, 12);
+			Game.Do("run 2.5");
+			LogIn();
+
+			// Local above online on level 1 and the extra gelee: both go up to the server.
+			PlayerData.Instance.SetScoreForLevel(1, 25);
+			PlayerData.Instance.ExtraGelee = 7;
+			LogOutAndIn();
+			Assert.Equal(60, PlayerData.Instance.GetScoreForLevel(0));
+
+			PlayerData.Instance.SetScoreForLevel(1, 12);
+			PlayerData.Instance.ExtraGelee = 0;
+			LogOutAndIn();
+			Assert.Equal(25, PlayerData.Instance.GetScoreForLevel(1));
+			Assert.Equal(7, PlayerData.Instance.ExtraGelee);
+		}
+
+		[Fact]
+		public void AFailedBackendCommandShowsTheErrorAndRunsAgainAfterTheDelayAtMostMaxRetriesTimes()
+		{
+			Game.Reset();
+			Game.Start();
+			Game.Do("run 2.5");
+			int l_Runs = 0;
+			Application.logMessageReceived += (in_Message, in_Stack, in_Type) => l_Runs += in_Message.StartsWith("Error on fetching account details") ? 1 : 0;
+
+			// Asked before the backend has signed in: the server refuses it.
+			BackendManager.Instance.LoadUserData();
+			Game.Do("run 0.1");
+			Assert.True(GameObject.Find(INDICATOR + "/Error").GetComponent<Animation>().isPlaying);
+			Game.Do("run 4.8");
+			Assert.Equal(1, l_Runs);
+			Game.Do("run 0.2");
+			Assert.Equal(2, l_Runs);
+			Game.Do("run 20");
+			Assert.Equal(1 + 3, l_Runs);
+		}
+
+		[Fact]
+		public void ScoresSavedBeforeTheBackendSignsInAreQueuedAndSentOneAfterAnother()
+		{
+			Game.Reset();
+			Game.Start();
+			MainMenuTests.Played(15, 20, 30);
+			Game.Do("run 2.5");
+			Game.Do("click OptionsButton");
+			Game.Do("click FacebookButton");
+
+			BackendManager.Instance.SaveHighScore(1, 98);
+			BackendManager.Instance.SaveHighScore(2, 99);
+			Game.Do("run 3");
+
+			// Both went online: what the device lost comes back on the next login.
+			PlayerData.Instance.SetScoreForLevel(1, 0);
+			PlayerData.Instance.SetScoreForLevel(2, 0);
+			LogOutAndIn();
+			Assert.Equal(98, PlayerData.Instance.GetScoreForLevel(1));
+			Assert.Equal(99, PlayerData.Instance.GetScoreForLevel(2));
+		}
+
+		[Fact]
+		public void ThePlayerAndFriendsWhoFinishedTheThemeStandOnTheNextThemeButton()
 		{
 			Game.Reset();
 			Game.Start();
@@ -160,18 +248,49 @@ namespace DorneBex.Tests
 
 			Assert.Equal(new[] { "Avatar" }, Avatars("NextThemeButton"));
 			Assert.Same(SocialManager.Instance.SocialData.UserTexture, GameObject.Find("NextThemeButton").GetComponentInChildren<UITexture>().mainTexture);
+
+			int[] l_Jonas = SocialManager.Instance.SocialData.Friends[JONAS].Highscores;
+			for (int i = 1; i < 5; i++)
+			{
+				l_Jonas[i] = 30;
+			}
+			SocialManager.Instance.PrepareFriendProgressData();
+			MainMenuManager.Instance.Init(true);
+			Assert.Equal(new[] { "Avatar1", "Avatar2" }, Avatars("NextThemeButton"));
+			Assert.Empty(Avatars("LevelButton1"));
 		}
 
 		[Fact]
-		public void AServerErrorShowsTheIndicatorsError()
+		public void AWonScoreGoesOnlineAndTheVictoryListRanksAPlayerBelowEveryFriendNext()
 		{
 			Game.Reset();
 			Game.Start();
+			MainMenuTests.Played(15);
 			Game.Do("run 2.5");
+			LogIn();
+			SocialManager.Instance.SocialData.Friends[TIM].Highscores[1] = 90;
+			SocialManager.Instance.SocialData.Friends[MIA].Highscores[1] = 80;
 
-			BackendManager.Instance.LoadUserData();
-			Game.Do("run 0.1");
-			Assert.True(GameObject.Find("Managers/BackendLoadingIndicator/Error").GetComponent<Animation>().isPlaying);
+			Game.Do("click LevelButton1");
+			Game.Do("click PlayButton");
+			Game.Do("run 1");
+			Game.Do("click GoButton");
+			for (int i = 0; i < 3600 && BearController.Instance.transform.position.x < 89f; i++)
+			{
+				Host.Step();
+			}
+			Game.Do("tap");
+			Assert.Contains("menu=Victory", Game.Do("run 20"));
+
+			int l_Honey = Score.Instance.Honey;
+			Assert.Equal(new[] { "I. Tim 90 crown", "II. Mia 80", "III. Lena " + l_Honey + " highlight" }, Lines("Highscores/Scroll View/Grid"));
+
+			// The won score went online: what the device lost comes back on the next login.
+			Game.Do("click VictoryCloseButton");
+			Game.Do("run 3");
+			PlayerData.Instance.SetScoreForLevel(1, 0);
+			LogOutAndIn();
+			Assert.Equal(l_Honey, PlayerData.Instance.GetScoreForLevel(1));
 		}
 
 		#endregion
@@ -189,6 +308,40 @@ namespace DorneBex.Tests
 		}
 
 		/// <summary>
+		/// Logs out with the options' Facebook button and in again, which syncs with the backend once more.
+		/// </summary>
+		private static void LogOutAndIn()
+		{
+			Game.Do("click OptionsButton");
+			Game.Do("click FacebookButton");
+			LogIn();
+		}
+
+		/// <summary>
+		/// Collects the errors and exceptions logged from now on.
+		/// </summary>
+		private static List<string> Problems()
+		{
+			List<string> l_Problems = new List<string>();
+			Application.logMessageReceived += (in_Message, in_Stack, in_Type) =>
+			{
+				if (in_Type == LogType.Error || in_Type == LogType.Exception)
+				{
+					l_Problems.Add(in_Message);
+				}
+			};
+			return l_Problems;
+		}
+
+		/// <summary>
+		/// The names of the friends whose picture has arrived, sorted.
+		/// </summary>
+		private static IEnumerable<string> FriendsWithPictures()
+		{
+			return SocialManager.Instance.SocialData.Friends.Values.Where(in_Friend => in_Friend.UserTexture != null).Select(in_Friend => in_Friend.Name).OrderBy(in_Name => in_Name);
+		}
+
+		/// <summary>
 		/// The avatar slots shown on a map button.
 		/// </summary>
 		private static string[] Avatars(string in_Button)
@@ -197,17 +350,23 @@ namespace DorneBex.Tests
 		}
 
 		/// <summary>
-		/// One line of a highscore list: rank, name, score and the crown.
+		/// The lines of a highscore list: rank, name, score, the crown and the highlight.
 		/// </summary>
-		private static string Line(Transform in_Entry)
+		private static string[] Lines(string in_Grid)
 		{
-			string l_Line = Label(in_Entry, "IndexLabel") + " " + Label(in_Entry, "NameLabel") + " " + Label(in_Entry, "ScoreLabel");
-			return l_Line + (in_Entry.Find("Crown").gameObject.activeSelf ? " crown" : string.Empty);
+			Transform l_Grid = GameObject.Find(in_Grid).transform;
+			return Enumerable.Range(0, l_Grid.childCount).Select(i => l_Grid.GetChild(i)).Select(in_Entry =>
+				Label(in_Entry, "Index") + " " + Label(in_Entry, "Name") + " " + Label(in_Entry, "Score")
+				+ (in_Entry.Find("Crown").gameObject.activeSelf ? " crown" : string.Empty)
+				+ (in_Entry.Find("Highlight").gameObject.activeSelf ? " highlight" : string.Empty)).ToArray();
 		}
 
+		/// <summary>
+		/// A label of a highscore entry: "Index", "Name", "Score" in the victory menu, with "Label" appended in the Level menu.
+		/// </summary>
 		private static string Label(Transform in_Entry, string in_Name)
 		{
-			return in_Entry.Find(in_Name).GetComponent<UILabel>().text;
+			return (in_Entry.Find(in_Name) ?? in_Entry.Find(in_Name + "Label")).GetComponent<UILabel>().text;
 		}
 
 		#endregion
