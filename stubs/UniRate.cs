@@ -67,7 +67,7 @@ public class UniRate
 	}
 
 	/// <summary>Stand-in only, for tests: whether the network is reachable. True by default.</summary>
-	public static bool IsNetworkAvailable { get; set; } = true;
+	public static bool IsNetworkAvailable { get; } = true;
 	#endregion
 
 	#region Public Methods

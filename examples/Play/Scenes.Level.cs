@@ -69,8 +69,8 @@ namespace DorneBex.Play
 			private const int DECORATION = 3;
 			private const int BUSH = 4;
 
-			/// <summary>The prefabs of the scene being built.</summary>
-			private static Dictionary<string, GameObject> g_Prefabs;
+			/// <summary>The prefabs of the level scene built last.</summary>
+			private static Dictionary<string, GameObject> g_Prefabs = new Dictionary<string, GameObject>();
 
 			#endregion
 
@@ -117,8 +117,14 @@ namespace DorneBex.Play
 			{
 				Level l_Level = LevelConfiguration.Instance.GetLevel(in_Index);
 				ThemeLook l_Look = Look(l_Level.Theme);
-				g_Prefabs = new Dictionary<string, GameObject>();
 
+				// The last level's prefabs go with its scene, as the engine unloads the assets no scene uses.
+				foreach (GameObject l_Prefab in g_Prefabs.Values)
+				{
+					UnityEngine.Object.DestroyImmediate(l_Prefab);
+				}
+
+				g_Prefabs.Clear();
 				BuildPickups();
 				BuildEnemies();
 				BuildHole();
@@ -140,7 +146,6 @@ namespace DorneBex.Play
 				BuildUI(in_Index == 0);
 
 				Activate();
-				g_Prefabs = null;
 			}
 
 			#endregion

@@ -54,9 +54,6 @@ namespace DorneBex
 		/// <summary>Bee hives collected.</summary>
 		public int HiveCollects { get { return m_HiveCollects; } }
 
-		/// <summary>Beekeeper hats picked up.</summary>
-		public int HatsCollected { get { return m_HatsCollected; } }
-
 		/// <summary>Beekeeper hats lost to bees.</summary>
 		public int HatsLost { get { return m_HatsLost; } }
 

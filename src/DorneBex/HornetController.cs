@@ -15,7 +15,6 @@ namespace DorneBex
 		/// <summary>Whether the run has started, so hornets may move.</summary>
 		public static bool IsGameStarted
 		{
-			get { return g_IsGameStarted; }
 			set { g_IsGameStarted = value; }
 		}
 		#endregion

@@ -46,7 +46,6 @@ namespace DorneBex
 		/// <summary>The object the menu is opened at (a clicked button, a bee); may be null.</summary>
 		public Transform Target
 		{
-			get { return m_Target; }
 			set { m_Target = value; }
 		}
 

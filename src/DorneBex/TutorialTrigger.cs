@@ -21,7 +21,6 @@ namespace DorneBex
 		/// <summary>The object the tutorial is about (a bee, a mushroom, ...), set by a spawner.</summary>
 		public GameObject SpawnedObject
 		{
-			get { return m_SpawnedObject; }
 			set { m_SpawnedObject = value; }
 		}
 		#endregion

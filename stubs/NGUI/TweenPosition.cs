@@ -29,7 +29,6 @@ public class TweenPosition : UITweener
 	/// </summary>
 	public Vector3 value
 	{
-		get { return worldSpace ? transform.position : transform.localPosition; }
 		set
 		{
 			if (worldSpace)

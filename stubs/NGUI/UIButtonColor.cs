@@ -13,8 +13,6 @@ public class UIButtonColor : MonoBehaviour
 	public enum State
 	{
 		Normal,
-		Hover,
-		Pressed,
 		Disabled,
 	}
 	#endregion

@@ -9,7 +9,6 @@ public class UIWidget : UIRect
 	#region Fields
 	[SerializeField] private Color m_Color = Color.white;
 	[SerializeField] private int m_Width = 100;
-	[SerializeField] private int m_Height = 100;
 	#endregion
 
 	#region Properties
@@ -38,15 +37,6 @@ public class UIWidget : UIRect
 	{
 		get { return m_Width; }
 		set { m_Width = value; }
-	}
-
-	/// <summary>
-	/// Height in pixels.
-	/// </summary>
-	public int height
-	{
-		get { return m_Height; }
-		set { m_Height = value; }
 	}
 	#endregion
 }

@@ -283,17 +283,6 @@ namespace UnityEngine
 			GetParameter(in_Name).Value = in_Value;
 		}
 
-		/// <summary>Reads a bool (or trigger) parameter; false when never set.</summary>
-		public bool GetBool(string in_Name)
-		{
-			foreach (Parameter l_Parameter in m_Parameters)
-			{
-				if (l_Parameter.Name == in_Name)
-					return l_Parameter.Value;
-			}
-			return false;
-		}
-
 		/// <summary>
 		/// Plays the named state from normalizedTime (0..1 of its length; from the start when not
 		/// given). The layer is ignored.
@@ -390,10 +379,10 @@ namespace UnityEngine
 		#region Properties
 
 		/// <summary>Time of the key.</summary>
-		public float time { get { return m_Time; } set { m_Time = value; } }
+		public float time { get { return m_Time; } }
 
 		/// <summary>Value at the key.</summary>
-		public float value { get { return m_Value; } set { m_Value = value; } }
+		public float value { get { return m_Value; } }
 
 		#endregion
 	}
@@ -431,7 +420,6 @@ namespace UnityEngine
 		/// <summary>The keys, in time order.</summary>
 		public Keyframe[] keys
 		{
-			get { return (Keyframe[])m_Keys.Clone(); }
 			set
 			{
 				m_Keys = value != null ? (Keyframe[])value.Clone() : new Keyframe[0];

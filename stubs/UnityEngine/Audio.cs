@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's AudioSource and AudioClip (UnityEngine): playback state only, no sound is made.
-using System;
-
 namespace UnityEngine
 {
 	/// <summary>
@@ -28,19 +26,6 @@ namespace UnityEngine
 		public float length { get { return m_Length; } }
 
 		#endregion
-
-		#region Public Methods
-
-		/// <summary>Creates a clip of lengthSamples / frequency seconds.</summary>
-		public static AudioClip Create(string in_Name, int in_LengthSamples, int in_Channels, int in_Frequency, bool in_Stream)
-		{
-			AudioClip l_Clip = new AudioClip();
-			l_Clip.name = in_Name;
-			l_Clip.m_Length = in_Frequency > 0 ? (float)in_LengthSamples / in_Frequency : 0f;
-			return l_Clip;
-		}
-
-		#endregion
 	}
 
 	/// <summary>
@@ -61,14 +46,8 @@ namespace UnityEngine
 
 		#region Properties
 
-		/// <summary>The clip played.</summary>
-		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
-
-		/// <summary>Whether the clip repeats.</summary>
-		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-
 		/// <summary>Volume in [0, 1].</summary>
-		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
+		public float volume { set { m_Volume = Mathf.Clamp01(value); } }
 
 		/// <summary>Whether the source is playing.</summary>
 		public bool isPlaying { get { return m_IsPlaying; } }

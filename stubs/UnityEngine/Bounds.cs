@@ -30,13 +30,10 @@ namespace UnityEngine
 		#region Properties
 
 		/// <summary>Center of the box.</summary>
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-
-		/// <summary>Full size of the box.</summary>
-		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
+		public Vector3 center { get { return m_Center; } }
 
 		/// <summary>Half the size of the box.</summary>
-		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
+		public Vector3 extents { get { return m_Extents; } }
 
 		/// <summary>Lowest corner (center - extents).</summary>
 		public Vector3 min { get { return m_Center - m_Extents; } }
@@ -47,44 +44,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Public Methods
-
-		/// <summary>True when the point lies inside or on the box.</summary>
-		public bool Contains(Vector3 in_Point)
-		{
-			Vector3 l_Min = min;
-			Vector3 l_Max = max;
-			return in_Point.x >= l_Min.x && in_Point.x <= l_Max.x && in_Point.y >= l_Min.y && in_Point.y <= l_Max.y && in_Point.z >= l_Min.z && in_Point.z <= l_Max.z;
-		}
-
-		/// <summary>True when the two boxes overlap or touch.</summary>
-		public bool Intersects(Bounds in_Other)
-		{
-			Vector3 l_Min = min;
-			Vector3 l_Max = max;
-			Vector3 l_OtherMin = in_Other.min;
-			Vector3 l_OtherMax = in_Other.max;
-			return l_Min.x <= l_OtherMax.x && l_Max.x >= l_OtherMin.x && l_Min.y <= l_OtherMax.y && l_Max.y >= l_OtherMin.y && l_Min.z <= l_OtherMax.z && l_Max.z >= l_OtherMin.z;
-		}
-
-		/// <summary>Grows the box to include the point.</summary>
-		public void Encapsulate(Vector3 in_Point)
-		{
-			SetMinMax(Min(min, in_Point), Max(max, in_Point));
-		}
-
-		/// <summary>Grows the box to include the other box.</summary>
-		public void Encapsulate(Bounds in_Bounds)
-		{
-			Encapsulate(in_Bounds.min);
-			Encapsulate(in_Bounds.max);
-		}
-
-		/// <summary>Sets the box from its corners.</summary>
-		public void SetMinMax(Vector3 in_Min, Vector3 in_Max)
-		{
-			m_Extents = (in_Max - in_Min) * 0.5f;
-			m_Center = in_Min + m_Extents;
-		}
 
 		/// <summary>Formats as "Center: (..), Extents: (..)".</summary>
 		public override string ToString()
@@ -115,16 +74,6 @@ namespace UnityEngine
 		private static Vector3 Abs(Vector3 in_V)
 		{
 			return new Vector3(Math.Abs(in_V.x), Math.Abs(in_V.y), Math.Abs(in_V.z));
-		}
-
-		private static Vector3 Min(Vector3 in_A, Vector3 in_B)
-		{
-			return new Vector3(Math.Min(in_A.x, in_B.x), Math.Min(in_A.y, in_B.y), Math.Min(in_A.z, in_B.z));
-		}
-
-		private static Vector3 Max(Vector3 in_A, Vector3 in_B)
-		{
-			return new Vector3(Math.Max(in_A.x, in_B.x), Math.Max(in_A.y, in_B.y), Math.Max(in_A.z, in_B.z));
 		}
 
 		#endregion
@@ -166,25 +115,6 @@ namespace UnityEngine
 
 		/// <summary>(width, height).</summary>
 		public Vector2 size { get { return new Vector2(width, height); } }
-
-		/// <summary>Center point.</summary>
-		public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
-
-		/// <summary>Lower-left corner.</summary>
-		public Vector2 min { get { return new Vector2(x, y); } }
-
-		/// <summary>Upper-right corner.</summary>
-		public Vector2 max { get { return new Vector2(x + width, y + height); } }
-
-		#endregion
-
-		#region Public Methods
-
-		/// <summary>True when the point lies inside (lower and left edges included).</summary>
-		public bool Contains(Vector2 in_Point)
-		{
-			return in_Point.x >= x && in_Point.x < x + width && in_Point.y >= y && in_Point.y < y + height;
-		}
 
 		#endregion
 	}

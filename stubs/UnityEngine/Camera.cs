@@ -35,13 +35,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>Whether the projection is orthographic.</summary>
-		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
+		public bool orthographic { set { m_Orthographic = value; } }
 
 		/// <summary>Half the view height in world units (orthographic).</summary>
-		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-
-		/// <summary>Vertical field of view in degrees (perspective).</summary>
-		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
+		public float orthographicSize { set { m_OrthographicSize = value; } }
 
 		/// <summary>Width / height of the screen.</summary>
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
@@ -73,12 +70,6 @@ namespace UnityEngine
 		{
 			Vector3 l_Viewport = WorldToViewportPoint(in_Position);
 			return new Vector3(l_Viewport.x * Screen.width, l_Viewport.y * Screen.height, l_Viewport.z);
-		}
-
-		/// <summary>Screen pixels (z = distance in front of the camera) to world point.</summary>
-		public Vector3 ScreenToWorldPoint(Vector3 in_Position)
-		{
-			return ViewportToWorldPoint(new Vector3(in_Position.x / Screen.width, in_Position.y / Screen.height, in_Position.z));
 		}
 
 		#endregion

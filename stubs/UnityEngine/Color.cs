@@ -56,8 +56,6 @@ namespace UnityEngine
 		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
 		/// <summary>(0, 1, 1, 1).</summary>
 		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-		/// <summary>(0, 0, 0, 0).</summary>
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		#endregion
 
@@ -93,27 +91,6 @@ namespace UnityEngine
 		{
 			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 		}
-
-		#endregion
-
-		#region Operators
-
-		/// <summary>Component-wise sum.</summary>
-		public static Color operator +(Color in_A, Color in_B) { return new Color(in_A.r + in_B.r, in_A.g + in_B.g, in_A.b + in_B.b, in_A.a + in_B.a); }
-		/// <summary>Component-wise difference.</summary>
-		public static Color operator -(Color in_A, Color in_B) { return new Color(in_A.r - in_B.r, in_A.g - in_B.g, in_A.b - in_B.b, in_A.a - in_B.a); }
-		/// <summary>Component-wise product.</summary>
-		public static Color operator *(Color in_A, Color in_B) { return new Color(in_A.r * in_B.r, in_A.g * in_B.g, in_A.b * in_B.b, in_A.a * in_B.a); }
-		/// <summary>Scaling of all components.</summary>
-		public static Color operator *(Color in_A, float in_B) { return new Color(in_A.r * in_B, in_A.g * in_B, in_A.b * in_B, in_A.a * in_B); }
-		/// <summary>Scaling of all components.</summary>
-		public static Color operator *(float in_B, Color in_A) { return in_A * in_B; }
-		/// <summary>Division of all components.</summary>
-		public static Color operator /(Color in_A, float in_B) { return new Color(in_A.r / in_B, in_A.g / in_B, in_A.b / in_B, in_A.a / in_B); }
-		/// <summary>Equality of all components.</summary>
-		public static bool operator ==(Color in_A, Color in_B) { return in_A.Equals(in_B); }
-		/// <summary>Inequality.</summary>
-		public static bool operator !=(Color in_A, Color in_B) { return !in_A.Equals(in_B); }
 
 		#endregion
 	}

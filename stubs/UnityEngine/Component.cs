@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour (UnityEngine): parts of a GameObject, enable flag, coroutines and Invoke.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -40,27 +39,14 @@ namespace UnityEngine
 		public string tag
 		{
 			get { return m_GameObject.tag; }
-			set { m_GameObject.tag = value; }
 		}
 		#endregion
 
 		#region Public Methods
-		/// <summary>True when the GameObject has the given tag.</summary>
-		public bool CompareTag(string tag)
-		{
-			return m_GameObject.CompareTag(tag);
-		}
-
 		/// <summary>The first component assignable to <typeparamref name="T"/> on the GameObject, or null.</summary>
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
-		}
-
-		/// <summary>The first component assignable to the given type on the GameObject, or null.</summary>
-		public Component GetComponent(Type type)
-		{
-			return m_GameObject.GetComponent(type);
 		}
 
 		/// <summary>All components assignable to <typeparamref name="T"/> on the GameObject.</summary>
@@ -97,30 +83,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>()
 		{
 			return m_GameObject.GetComponentInParent<T>();
-		}
-
-		/// <summary>Calls the named method on every component of the GameObject that has it.</summary>
-		public void SendMessage(string methodName)
-		{
-			m_GameObject.SendMessage(methodName);
-		}
-
-		/// <summary>Calls the named method with one argument on every component of the GameObject that has it.</summary>
-		public void SendMessage(string methodName, object value)
-		{
-			m_GameObject.SendMessage(methodName, value);
-		}
-
-		/// <summary>Calls the named method on every component of the GameObject that has it.</summary>
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, options);
-		}
-
-		/// <summary>Calls the named method with one argument on every component of the GameObject that has it.</summary>
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, value, options);
 		}
 		#endregion
 
@@ -160,12 +122,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		/// <summary>Enabled and on an object active in the hierarchy.</summary>
-		public bool isActiveAndEnabled
-		{
-			get { return m_Enabled && m_GameObject.activeInHierarchy; }
-		}
 		#endregion
 	}
 
@@ -178,7 +134,7 @@ namespace UnityEngine
 		/// <summary>Runs the routine up to its first yield, then continues it each frame after Update.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Engine.StartCoroutine(this, routine, null);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		/// <summary>Starts the coroutine method of that name (any access level).</summary>
@@ -193,43 +149,10 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, methodName, value, true);
 		}
 
-		/// <summary>Stops the coroutines of this behaviour started by that method name.</summary>
-		public void StopCoroutine(string methodName)
-		{
-			Engine.StopCoroutines(this, methodName, null);
-		}
-
-		/// <summary>Stops the coroutine running that routine.</summary>
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, null, routine);
-		}
-
-		/// <summary>Stops the given coroutine.</summary>
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-			{
-				routine.m_IsDone = true;
-			}
-		}
-
-		/// <summary>Stops every coroutine of this behaviour.</summary>
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, null, null);
-		}
-
 		/// <summary>Calls the named method after <paramref name="time"/> seconds of game (scaled) time.</summary>
 		public void Invoke(string methodName, float time)
 		{
 			Engine.Invoke(this, methodName, time);
-		}
-
-		/// <summary>Cancels every pending Invoke of this behaviour.</summary>
-		public void CancelInvoke()
-		{
-			Engine.CancelInvoke(this, null);
 		}
 
 		/// <summary>Cancels the pending Invokes of that method name.</summary>

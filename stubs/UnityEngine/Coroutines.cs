@@ -74,9 +74,6 @@ namespace UnityEngine
 		/// <summary>The routine.</summary>
 		internal IEnumerator m_Routine;
 
-		/// <summary>Method name when started by name, else null.</summary>
-		internal string m_MethodName;
-
 		/// <summary>Finished or stopped.</summary>
 		internal bool m_IsDone;
 
@@ -91,11 +88,10 @@ namespace UnityEngine
 		#endregion
 
 		#region Constructors
-		internal Coroutine(MonoBehaviour in_Owner, IEnumerator in_Routine, string in_MethodName)
+		internal Coroutine(MonoBehaviour in_Owner, IEnumerator in_Routine)
 		{
 			m_Owner = in_Owner;
 			m_Routine = in_Routine;
-			m_MethodName = in_MethodName;
 		}
 		#endregion
 	}
@@ -124,7 +120,7 @@ namespace UnityEngine
 
 		#region Coroutines
 		/// <summary>MonoBehaviour.StartCoroutine(IEnumerator): runs to the first yield now.</summary>
-		internal static Coroutine StartCoroutine(MonoBehaviour in_Owner, IEnumerator in_Routine, string in_MethodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour in_Owner, IEnumerator in_Routine)
 		{
 			if (in_Routine == null)
 			{
@@ -137,7 +133,7 @@ namespace UnityEngine
 				return null;
 			}
 
-			Coroutine l_Coroutine = new Coroutine(in_Owner, in_Routine, in_MethodName);
+			Coroutine l_Coroutine = new Coroutine(in_Owner, in_Routine);
 			g_Coroutines.Add(l_Coroutine);
 			Advance(l_Coroutine);
 			return l_Coroutine;
@@ -161,21 +157,7 @@ namespace UnityEngine
 			}
 
 			IEnumerator l_Routine = (IEnumerator)Call(in_Owner, l_Method, in_Value);
-			return l_Routine == null ? null : StartCoroutine(in_Owner, l_Routine, in_MethodName);
-		}
-
-		/// <summary>Stops the owner's coroutines: all, those of a method name, or the one running a routine.</summary>
-		internal static void StopCoroutines(MonoBehaviour in_Owner, string in_MethodName, IEnumerator in_Routine)
-		{
-			foreach (Coroutine l_Coroutine in g_Coroutines)
-			{
-				if (ReferenceEquals(l_Coroutine.m_Owner, in_Owner)
-					&& (in_MethodName == null || l_Coroutine.m_MethodName == in_MethodName)
-					&& (in_Routine == null || ReferenceEquals(l_Coroutine.m_Routine, in_Routine)))
-				{
-					l_Coroutine.m_IsDone = true;
-				}
-			}
+			return l_Routine == null ? null : StartCoroutine(in_Owner, l_Routine);
 		}
 
 		/// <summary>Stops the coroutines whose owner is destroyed or no longer active.</summary>
@@ -216,7 +198,7 @@ namespace UnityEngine
 			}
 			else if (l_Yield is IEnumerator l_Nested && !(l_Yield is CustomYieldInstruction) && !in_Coroutine.m_IsDone)
 			{
-				l_Yield = StartCoroutine(in_Coroutine.m_Owner, l_Nested, null);
+				l_Yield = StartCoroutine(in_Coroutine.m_Owner, l_Nested);
 			}
 
 			in_Coroutine.m_Yield = l_Yield;

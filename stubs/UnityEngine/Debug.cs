@@ -26,11 +26,6 @@ namespace UnityEngine
 	/// </summary>
 	public class UnityException : Exception
 	{
-		/// <summary>Without a message.</summary>
-		public UnityException()
-		{
-		}
-
 		/// <summary>With a message.</summary>
 		public UnityException(string message) : base(message)
 		{

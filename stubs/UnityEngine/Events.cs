@@ -2,11 +2,6 @@
 namespace UnityEngine.Events
 {
 	/// <summary>
-	/// A callback without arguments.
-	/// </summary>
-	public delegate void UnityAction();
-
-	/// <summary>
 	/// A callback with two arguments (e.g. SceneManager.sceneLoaded).
 	/// </summary>
 	public delegate void UnityAction<T0, T1>(T0 in_Arg0, T1 in_Arg1);

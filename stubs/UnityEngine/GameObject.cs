@@ -136,14 +136,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// True when the object has the given tag.
-		/// </summary>
-		public bool CompareTag(string tag)
-		{
-			return m_Tag == tag;
-		}
-
-		/// <summary>
 		/// Adds a component of type <typeparamref name="T"/>; on an active object it gets Awake and OnEnable at once.
 		/// </summary>
 		public T AddComponent<T>() where T : Component
@@ -270,14 +262,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName)
 		{
 			Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-		}
-
-		/// <summary>
-		/// Calls the named method with one argument on every component of this object that has it.
-		/// </summary>
-		public void SendMessage(string methodName, object value)
-		{
-			Engine.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver);
 		}
 
 		/// <summary>

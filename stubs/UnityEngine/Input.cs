@@ -10,14 +10,8 @@ namespace UnityEngine
 	{
 		/// <summary>The finger touched the screen this frame.</summary>
 		Began = 0,
-		/// <summary>The finger moved.</summary>
-		Moved = 1,
-		/// <summary>The finger rests.</summary>
-		Stationary = 2,
 		/// <summary>The finger was lifted this frame.</summary>
-		Ended = 3,
-		/// <summary>The system cancelled the touch.</summary>
-		Canceled = 4
+		Ended = 3
 	}
 
 	/// <summary>

@@ -18,7 +18,7 @@ namespace UnityEngine
 		#region Properties
 
 		/// <summary>The bits of the mask.</summary>
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
+		public int value { get { return m_Mask; } }
 
 		#endregion
 

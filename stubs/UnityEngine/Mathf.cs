@@ -8,23 +8,6 @@ namespace UnityEngine
 	/// </summary>
 	public static class Mathf
 	{
-		#region Constants
-
-		/// <summary>Pi.</summary>
-		public const float PI = (float)Math.PI;
-		/// <summary>Positive infinity.</summary>
-		public const float Infinity = float.PositiveInfinity;
-		/// <summary>Negative infinity.</summary>
-		public const float NegativeInfinity = float.NegativeInfinity;
-		/// <summary>Smallest positive float.</summary>
-		public const float Epsilon = float.Epsilon;
-		/// <summary>Degrees to radians factor.</summary>
-		public const float Deg2Rad = PI / 180f;
-		/// <summary>Radians to degrees factor.</summary>
-		public const float Rad2Deg = 180f / PI;
-
-		#endregion
-
 		#region Fields
 
 		private static readonly int[] g_Permutation = CreatePermutation();
@@ -35,8 +18,6 @@ namespace UnityEngine
 
 		/// <summary>Absolute value.</summary>
 		public static float Abs(float in_F) { return Math.Abs(in_F); }
-		/// <summary>Absolute value.</summary>
-		public static int Abs(int in_Value) { return Math.Abs(in_Value); }
 		/// <summary>Smaller of two values.</summary>
 		public static float Min(float in_A, float in_B) { return in_A < in_B ? in_A : in_B; }
 		/// <summary>Smaller of two values.</summary>
@@ -45,30 +26,12 @@ namespace UnityEngine
 		public static float Max(float in_A, float in_B) { return in_A > in_B ? in_A : in_B; }
 		/// <summary>Larger of two values.</summary>
 		public static int Max(int in_A, int in_B) { return in_A > in_B ? in_A : in_B; }
-		/// <summary>Square root.</summary>
-		public static float Sqrt(float in_F) { return (float)Math.Sqrt(in_F); }
 		/// <summary>Power.</summary>
 		public static float Pow(float in_F, float in_P) { return (float)Math.Pow(in_F, in_P); }
-		/// <summary>Sine (radians).</summary>
-		public static float Sin(float in_F) { return (float)Math.Sin(in_F); }
-		/// <summary>Cosine (radians).</summary>
-		public static float Cos(float in_F) { return (float)Math.Cos(in_F); }
-		/// <summary>Arc tangent of y/x (radians).</summary>
-		public static float Atan2(float in_Y, float in_X) { return (float)Math.Atan2(in_Y, in_X); }
 		/// <summary>1 for positive or zero, -1 for negative.</summary>
 		public static float Sign(float in_F) { return in_F >= 0f ? 1f : -1f; }
-		/// <summary>Rounds to the nearest integer (halves to even).</summary>
-		public static float Round(float in_F) { return (float)Math.Round(in_F); }
 		/// <summary>Rounds to the nearest int (halves to even).</summary>
 		public static int RoundToInt(float in_F) { return (int)Math.Round(in_F); }
-		/// <summary>Largest integer not above f.</summary>
-		public static float Floor(float in_F) { return (float)Math.Floor(in_F); }
-		/// <summary>Largest int not above f.</summary>
-		public static int FloorToInt(float in_F) { return (int)Math.Floor(in_F); }
-		/// <summary>Smallest integer not below f.</summary>
-		public static float Ceil(float in_F) { return (float)Math.Ceiling(in_F); }
-		/// <summary>Smallest int not below f.</summary>
-		public static int CeilToInt(float in_F) { return (int)Math.Ceiling(in_F); }
 
 		/// <summary>Clamps value to [min, max].</summary>
 		public static float Clamp(float in_Value, float in_Min, float in_Max)
@@ -94,14 +57,6 @@ namespace UnityEngine
 			return in_A + (in_B - in_A) * Clamp01(in_T);
 		}
 
-		/// <summary>Moves current towards target by at most maxDelta.</summary>
-		public static float MoveTowards(float in_Current, float in_Target, float in_MaxDelta)
-		{
-			if (Math.Abs(in_Target - in_Current) <= in_MaxDelta)
-				return in_Target;
-			return in_Current + Sign(in_Target - in_Current) * in_MaxDelta;
-		}
-
 		/// <summary>Loops t into [0, length).</summary>
 		public static float Repeat(float in_T, float in_Length)
 		{
@@ -113,12 +68,6 @@ namespace UnityEngine
 		{
 			in_T = Repeat(in_T, in_Length * 2f);
 			return in_Length - Math.Abs(in_T - in_Length);
-		}
-
-		/// <summary>True when the two floats differ by less than a tiny, magnitude-relative amount.</summary>
-		public static bool Approximately(float in_A, float in_B)
-		{
-			return Math.Abs(in_B - in_A) < Math.Max(1E-06f * Math.Max(Math.Abs(in_A), Math.Abs(in_B)), Epsilon * 8f);
 		}
 
 		/// <summary>

@@ -32,22 +32,6 @@ namespace UnityEngine
 
 		#region Public Methods
 		/// <summary>
-		/// Makes a live copy of a GameObject (or of the GameObject of a component) and returns the copy of <paramref name="original"/>.
-		/// </summary>
-		public static Object Instantiate(Object original)
-		{
-			return Engine.Instantiate(original, null, null);
-		}
-
-		/// <summary>
-		/// Makes a live copy placed at a world position and rotation.
-		/// </summary>
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Engine.Instantiate(original, position, rotation);
-		}
-
-		/// <summary>
 		/// Makes a live copy of <paramref name="original"/> and returns it typed.
 		/// </summary>
 		public static T Instantiate<T>(T original) where T : Object
@@ -117,14 +101,6 @@ namespace UnityEngine
 		{
 			List<Object> l_Found = Engine.FindObjects(type, true);
 			return l_Found.Count > 0 ? l_Found[0] : null;
-		}
-
-		/// <summary>
-		/// All objects of the given type on active objects.
-		/// </summary>
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return Engine.FindObjects(type, false).ToArray();
 		}
 
 		/// <summary>

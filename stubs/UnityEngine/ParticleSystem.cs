@@ -33,20 +33,6 @@ namespace UnityEngine
 			}
 
 			#endregion
-
-			#region Properties
-
-			/// <summary>The constant value.</summary>
-			public float constant { get { return m_Constant; } set { m_Constant = value; } }
-
-			#endregion
-
-			#region Operators
-
-			/// <summary>A constant curve.</summary>
-			public static implicit operator MinMaxCurve(float in_Constant) { return new MinMaxCurve(in_Constant); }
-
-			#endregion
 		}
 
 		/// <summary>
@@ -74,7 +60,6 @@ namespace UnityEngine
 			/// <summary>Particles emitted per second.</summary>
 			public MinMaxCurve rateOverTime
 			{
-				get { return m_System.m_RateOverTime; }
 				set { m_System.m_RateOverTime = value; }
 			}
 
@@ -92,12 +77,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Properties
-
-		/// <summary>Whether the system is playing.</summary>
-		public bool isPlaying { get { return m_IsPlaying; } }
-
-		/// <summary>Particles emitted with Emit so far (they never expire in the stand-in).</summary>
-		public int particleCount { get { return m_ParticleCount; } }
 
 		/// <summary>The emission module.</summary>
 		public EmissionModule emission { get { return new EmissionModule(this); } }

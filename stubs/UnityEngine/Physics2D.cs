@@ -20,7 +20,7 @@ namespace UnityEngine
 		#region Properties
 
 		/// <summary>Whether the collider is a trigger (every overlap sends trigger messages in the stand-in).</summary>
-		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+		public bool isTrigger { set { m_IsTrigger = value; } }
 
 		/// <summary>Local offset of the collider's center.</summary>
 		public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
@@ -114,10 +114,10 @@ namespace UnityEngine
 		public bool simulated { get { return m_Simulated; } set { m_Simulated = value; } }
 
 		/// <summary>Whether the body is kinematic (no effect in the stand-in).</summary>
-		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
+		public bool isKinematic { set { m_IsKinematic = value; } }
 
 		/// <summary>Gravity factor (no effect in the stand-in: nothing falls).</summary>
-		public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
+		public float gravityScale { set { m_GravityScale = value; } }
 
 		#endregion
 	}

@@ -68,7 +68,6 @@ namespace UnityEngine
 				}
 				return new Vector3(NormalizeAngle(l_X), NormalizeAngle(l_Y), NormalizeAngle(l_Z));
 			}
-			set { this = Euler(value); }
 		}
 
 		#endregion

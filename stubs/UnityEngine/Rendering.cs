@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's renderers, sprites and textures (UnityEngine): data only, nothing is drawn.
-using System;
-
 namespace UnityEngine
 {
 	/// <summary>
@@ -25,7 +23,7 @@ namespace UnityEngine
 		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 
 		/// <summary>Order within the sorting layer.</summary>
-		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+		public int sortingOrder { set { m_SortingOrder = value; } }
 
 		/// <summary>World bounds; a renderer without a sprite is an empty box at the transform's position.</summary>
 		public Bounds bounds { get { return Bounds.FromLocal(transform, LocalBounds.center, LocalBounds.extents); } }
@@ -51,10 +49,10 @@ namespace UnityEngine
 		#region Properties
 
 		/// <summary>The sprite drawn; its size gives the bounds.</summary>
-		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+		public Sprite sprite { set { m_Sprite = value; } }
 
 		/// <summary>Tint colour.</summary>
-		public Color color { get { return m_Color; } set { m_Color = value; } }
+		public Color color { set { m_Color = value; } }
 
 		/// <inheritdoc/>
 		internal override Bounds LocalBounds
@@ -92,7 +90,7 @@ namespace UnityEngine
 		#region Properties
 
 		/// <summary>Lifetime of a trail point in seconds.</summary>
-		public float time { get { return m_Time; } set { m_Time = value; } }
+		public float time { set { m_Time = value; } }
 
 		#endregion
 	}
@@ -121,15 +119,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Properties
-
-		/// <summary>The texture the sprite is cut from.</summary>
-		public Texture2D texture { get { return m_Texture; } }
-
-		/// <summary>The sprite's rectangle in the texture, in pixels.</summary>
-		public Rect rect { get { return m_Rect; } }
-
-		/// <summary>Pixels per world unit.</summary>
-		public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
 
 		/// <summary>Box of the sprite in world units, relative to its pivot.</summary>
 		public Bounds bounds
@@ -184,16 +173,6 @@ namespace UnityEngine
 			m_Width = in_Width;
 			m_Height = in_Height;
 		}
-
-		#endregion
-
-		#region Properties
-
-		/// <summary>Width in pixels.</summary>
-		public virtual int width { get { return m_Width; } }
-
-		/// <summary>Height in pixels.</summary>
-		public virtual int height { get { return m_Height; } }
 
 		#endregion
 	}

@@ -58,9 +58,7 @@ namespace UnityEngine.SceneManagement
 	public enum LoadSceneMode
 	{
 		/// <summary>Replaces the active scene.</summary>
-		Single = 0,
-		/// <summary>Adds to the loaded scenes (not done by the stand-in).</summary>
-		Additive = 1
+		Single = 0
 	}
 
 	/// <summary>
@@ -115,12 +113,6 @@ namespace UnityEngine.SceneManagement
 		public static Scene GetActiveScene()
 		{
 			return Engine.ActiveScene;
-		}
-
-		/// <summary>Loads the scene at the start of the next frame, replacing the active one.</summary>
-		public static void LoadScene(string sceneName)
-		{
-			Engine.QueueSceneLoad(Engine.GetSceneIndex(sceneName), sceneName, true);
 		}
 
 		/// <summary>Loads the scene of that build index at the start of the next frame.</summary>
