@@ -34,11 +34,11 @@ namespace DorneBex
 		/// <summary>
 		/// DES key of the save file: 8 ASCII characters.
 		/// </summary>
-		public const string SECRET1 = "hOn3yRuN";
+		public const string SECRET1 = "Dbx5aVe1";
 
 		/// <summary>
 		/// DES initialization vector of the save file: 8 ASCII characters.
 		/// </summary>
-		public const string SECRET2 = "b3aRd3N!";
+		public const string SECRET2 = "Dbx-Iv-2";
 	}
 }
