@@ -174,13 +174,13 @@ namespace DorneBex
                     lastScore = friendScore;
                 }
 
-                // If the player ranked below everyone shown, they are added last, one rank down
-                // unless tied with the last friend.
+                // If the player ranked below everyone shown, they are added last, on the rank after
+                // the last friend's, which skips the places tied there.
                 if (!isSelf)
                 {
                     if (lastScore != score)
                     {
-                        index++;
+                        index += 1 + sameCount;
                     }
 
                     GameObject selfEntry = Instantiate(m_HighscoreEntryPrefab);

@@ -125,6 +125,20 @@ namespace DorneBex.Tests
 		#region Rules
 
 		[Fact]
+		public void APlayerBelowTiedFriendsTakesTheRankAfterTheTiedPlaces()
+		{
+			Game.Reset();
+			Game.Start();
+			MainMenuTests.Played(30);
+			Game.Do("run 2.5");
+			LogIn();
+			SocialManager.Instance.SocialData.Friends[MIA].Highscores[0] = 35;
+
+			Game.Do("click LevelButton0");
+			Assert.Equal(new[] { "I. Tim 52 crown", "II. Mia 35", "II. Jonas 35", "IV. Lena 30 highlight" }, Lines("HighscoreGrid"));
+		}
+
+		[Fact]
 		public void LoggingIntoAnotherAccountResetsTheLocalProgressFirst()
 		{
 			Game.Reset();
