@@ -31,7 +31,7 @@ namespace DorneBex.Play
 		}
 
 		/// <summary>
-		/// Runs one command: run SECONDS, tap, click NAME, answer rate|remind|decline, tilt X Y Z, fps N.
+		/// Runs one command: run SECONDS, tap, click NAME, look [NAME], answer rate|remind|decline, tilt X Y Z, fps N.
 		/// </summary>
 		public static void Execute(string in_Command)
 		{
@@ -60,9 +60,15 @@ namespace DorneBex.Play
 					}
 					else
 					{
+						// A tap on a button: pressed, released, clicked.
+						l_Target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+						l_Target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 						l_Target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 						Host.Step(1);
 					}
+					break;
+				case "look":
+					Look(l_Argument);
 					break;
 				case "answer":
 					UniRate.Instance.AnswerPrompt(l_Argument == "rate" ? UniRate.Answer.Rate : l_Argument == "remind" ? UniRate.Answer.RemindLater : UniRate.Answer.Decline);
@@ -77,7 +83,7 @@ namespace DorneBex.Play
 					Host.FrameTime = 1.0f / Number(l_Argument);
 					break;
 				default:
-					Console.WriteLine("Commands: run SECONDS, tap, click NAME, answer rate|remind|decline, tilt X Y Z, fps N, quit");
+					Console.WriteLine("Commands: run SECONDS, tap, click NAME, look [NAME], answer rate|remind|decline, tilt X Y Z, fps N, quit");
 					break;
 			}
 		}
@@ -122,6 +128,92 @@ namespace DorneBex.Play
 		#endregion
 
 		#region Private Methods
+
+		/// <summary>
+		/// Prints what the screen shows: the active objects of the loaded scenes, or those under the
+		/// active object of the given name.
+		/// </summary>
+		private static void Look(string in_Name)
+		{
+			if (in_Name.Length > 0)
+			{
+				GameObject l_Target = GameObject.Find(in_Name);
+
+				if (l_Target == null)
+				{
+					Console.WriteLine("No active object named " + in_Name);
+				}
+				else
+				{
+					Look(l_Target.transform, 0);
+				}
+
+				return;
+			}
+
+			foreach (Transform l_Transform in UnityEngine.Object.FindObjectsOfType<Transform>())
+			{
+				if (l_Transform.parent == null)
+				{
+					Look(l_Transform, 0);
+				}
+			}
+		}
+
+		/// <summary>
+		/// One line for the object, indented by its depth, with what is visible of it (label text or a
+		/// disabled widget, toggle value, picture, alpha under 1, disabled collider, playing sound), then
+		/// its active children.
+		/// </summary>
+		private static void Look(Transform in_Transform, int in_Depth)
+		{
+			GameObject l_Object = in_Transform.gameObject;
+			string l_Line = new string(' ', in_Depth * 2) + l_Object.name;
+
+			if (l_Object.GetComponent<UIRect>() != null && !l_Object.GetComponent<UIRect>().enabled)
+			{
+				l_Line += " hidden";
+			}
+			else if (l_Object.GetComponent<UILabel>() != null)
+			{
+				l_Line += " \"" + l_Object.GetComponent<UILabel>().text.Replace("\n", "\\n") + "\"";
+			}
+
+			if (l_Object.GetComponent<UIToggle>() != null)
+			{
+				l_Line += " toggle=" + l_Object.GetComponent<UIToggle>().value;
+			}
+
+			if (l_Object.GetComponent<UITexture>() != null && l_Object.GetComponent<UITexture>().mainTexture != null)
+			{
+				l_Line += " picture=" + l_Object.GetComponent<UITexture>().mainTexture.name;
+			}
+
+			if (l_Object.GetComponent<UIRect>() != null && l_Object.GetComponent<UIRect>().alpha < 1.0f)
+			{
+				l_Line += " alpha=" + l_Object.GetComponent<UIRect>().alpha.ToString("0.00", CultureInfo.InvariantCulture);
+			}
+
+			if (l_Object.GetComponent<Collider2D>() != null && !l_Object.GetComponent<Collider2D>().enabled)
+			{
+				l_Line += " collider=off";
+			}
+
+			if (l_Object.GetComponent<AudioSource>() != null && l_Object.GetComponent<AudioSource>().isPlaying)
+			{
+				l_Line += " sound=playing";
+			}
+
+			Console.WriteLine(l_Line);
+
+			for (int i = 0; i < in_Transform.childCount; i++)
+			{
+				if (in_Transform.GetChild(i).gameObject.activeSelf)
+				{
+					Look(in_Transform.GetChild(i), in_Depth + 1);
+				}
+			}
+		}
 
 		private static float Number(string in_Text)
 		{

@@ -56,9 +56,10 @@ namespace DorneBex.Play
 			/// <summary>
 			/// The section spawner's difficulty string per level (0 easy, 1 medium, 2 hard, 3 goal);
 			/// levels past the table take the last one. Each holds the medium sections (one hole and
-			/// one mushroom each) its level's tasks need: two for level 7, three for level 8.
+			/// one mushroom each) its level's tasks need: two for level 7, three for level 8; and each
+			/// from HOLE_BOOSTER_LEVEL on at least one, for the ignore-hole booster offered there.
 			/// </summary>
-			private static readonly string[] g_Difficulties = { "003", "0103", "0203", "0223", "0203", "0123", "0003", "011203", "0111223", "011223" };
+			private static readonly string[] g_Difficulties = { "003", "0103", "0203", "0223", "0213", "0123", "0013", "011203", "0111223", "011223" };
 
 			/// <summary>The piece types a TypeIndex of the platforms and spawners points at.</summary>
 			private static readonly string[] g_TypeNames = { "PlattformLeft", "PlattformMiddle", "PlattformRight", "Decoration", "Bush" };
@@ -817,17 +818,20 @@ namespace DorneBex.Play
 				l_Go.AddComponent<UISprite>();
 				Clip(l_Go, "GoButton@Go", 0.5f, "Disable");
 				l_Go.AddComponent<GoButton>();
+				l_Go.AddComponent<PlayButtonSound>();
 
 				GameObject l_Buttons = Part(l_Camera, "Pause", 1.6f, 0.85f);
 				GameObject l_Play = Part(l_Buttons, "Play Button", 0f, 0f);
 				l_Play.AddComponent<UISprite>();
 				Box(l_Play, 0.2f, 0.2f, 0f, 0f);
 				l_Play.AddComponent<CancelButton>();
+				l_Play.AddComponent<PlayButtonSound>();
 				l_Play.SetActive(false);
 				GameObject l_Pause = Part(l_Buttons, "Pause Button", 0f, 0f);
 				l_Pause.AddComponent<UISprite>();
 				Box(l_Pause, 0.2f, 0.2f, 0f, 0f);
 				l_Pause.AddComponent<PauseButton>();
+				l_Pause.AddComponent<PlayButtonSound>();
 
 				GameObject l_MrsBear = Part(l_Camera, "MrsBear", -1f, -0.2f);
 				l_MrsBear.AddComponent<UISprite>();
@@ -1024,6 +1028,7 @@ namespace DorneBex.Play
 			{
 				GameObject l_Button = Scenes.Child(in_Parent, in_Name);
 				l_Button.AddComponent<UISprite>();
+				l_Button.AddComponent<PlayButtonSound>();
 				l_Button.AddComponent<T>();
 			}
 

@@ -103,6 +103,7 @@ namespace DorneBex.Play
 		{
 			GameObject l_Button = new GameObject("LevelButton");
 			LevelButton l_LevelButton = l_Button.AddComponent<LevelButton>();
+			l_Button.AddComponent<PlayButtonSound>();
 			GameObject l_Animated = AnimatedObject(l_Button, "LevelButton@Press");
 
 			Set(l_LevelButton, "m_LevelLabel", Label(l_Animated, "LevelLabel", string.Empty));
@@ -129,6 +130,7 @@ namespace DorneBex.Play
 		{
 			GameObject l_Button = new GameObject(in_Name);
 			SwitchThemeButton l_SwitchThemeButton = l_Button.AddComponent<SwitchThemeButton>();
+			l_Button.AddComponent<PlayButtonSound>();
 			GameObject l_Animated = AnimatedObject(l_Button, "ThemeButton@Press");
 
 			Set(l_SwitchThemeButton, "m_Label", Label(l_Animated, "ThemeLabel", string.Empty));
@@ -148,6 +150,7 @@ namespace DorneBex.Play
 		{
 			GameObject l_Button = new GameObject("UnderConstructionButton");
 			UnderConstructionButton l_UnderConstructionButton = l_Button.AddComponent<UnderConstructionButton>();
+			l_Button.AddComponent<PlayButtonSound>();
 			GameObject l_Animated = AnimatedObject(l_Button, "UnderConstruction@Press");
 
 			Set(l_UnderConstructionButton, "m_Tweener1", l_Animated.GetComponent<UITweener>());
@@ -300,6 +303,7 @@ namespace DorneBex.Play
 		{
 			GameObject l_Button = Child(in_Parent, in_Name);
 			l_Button.AddComponent<BoxCollider2D>();
+			l_Button.AddComponent<PlayButtonSound>();
 			Animation l_FadeIn = l_Button.AddComponent<Animation>();
 			Host.SetClip(l_FadeIn, "BoostButton@FlyIn", 0.5f);
 
@@ -416,12 +420,14 @@ namespace DorneBex.Play
 		}
 
 		/// <summary>
-		/// A button: an object with a sprite and the given script, which gets the OnClick message.
+		/// A button: an object with a sprite, the button sounds and the given script, which gets the
+		/// OnClick message.
 		/// </summary>
 		private static T Button<T>(GameObject in_Parent, string in_Name) where T : Component
 		{
 			GameObject l_Button = Child(in_Parent, in_Name);
 			l_Button.AddComponent<UISprite>();
+			l_Button.AddComponent<PlayButtonSound>();
 			return l_Button.AddComponent<T>();
 		}
 

@@ -65,7 +65,7 @@ namespace DorneBex
                 // The broken-pot text excludes the other two texts.
                 m_BrokenPotText.SetActive(value);
                 m_BeeText.SetActive(!value);
-                m_MissionFailedText.SetActive(!value);
+                m_MissionFailedText.SetActive(false);
             }
         }
 

@@ -21,6 +21,7 @@ namespace DorneBex
             Menus.Instance.Show(MenuType.Loading);
             PlayerData.Instance.DeathCount = 0;
             PlayerData.Instance.PlayCount++;
+            DebugGUI.Hide();
 
             // Inside this namespace the bare name SceneManager is the game's own class, so Unity's
             // scene loader has to be written out in full. The editor always reloads synchronously.

@@ -19,12 +19,12 @@ namespace DorneBex
 
         private void Start()
         {
-            // The start area is the reference; any later difference in area is read as the bar
-            // being hidden.
-            m_StartResolution = Screen.width * Screen.height;
-
             // Enabling and then disabling leaves the bar hidden, whatever its prior state.
             DisableSystemUI.EnableNavUI();
+
+            // The area with the bar shown is the reference; any later difference in area is read
+            // as the bar being hidden.
+            m_StartResolution = Screen.width * Screen.height;
             DisableSystemUI.DisableNavUI();
 
             Debug.LogError("SystemInfo.operatingSystem " + SystemInfo.operatingSystem

@@ -4,7 +4,8 @@ namespace DorneBex
 {
 	/// <summary>
 	/// One plank showing a level task: its amount, the icon of its type and, once the run goes,
-	/// its state in LevelTaskManager's colours (yellow open, green met, red broken).
+	/// its state in LevelTaskManager's colours (yellow open, green met, red broken), with a sound
+	/// when the task turns met and a ticking before the time of a honey task runs out.
 	/// </summary>
 	public class TaskHintContent : MonoBehaviour
 	{
@@ -31,6 +32,10 @@ namespace DorneBex
 		private float m_LastHoneyTime;
 
 		private bool m_IsHoneyTimeExceeded;
+
+		private bool m_WasSuccess;
+
+		private int m_SecondsLeft;
 		#endregion
 
 		#region Properties
@@ -88,8 +93,18 @@ namespace DorneBex
 				{
 					m_IsHoneyTimeExceeded = true;
 				}
+				else if (!m_IsHoneyTimeExceeded)
+				{
+					TicTac();
+				}
 			}
 
+			if (IsSuccess && !m_WasSuccess)
+			{
+				MenuSound.Instance.PlayTaskComplete();
+			}
+
+			m_WasSuccess = IsSuccess;
 			UpdateColor();
 		}
 		#endregion
@@ -124,6 +139,7 @@ namespace DorneBex
 			{
 				m_IsRunning = true;
 				CallBackCollectEveryXSeconds();
+				m_WasSuccess = IsSuccess;
 				UpdateColor();
 			}
 		}
@@ -135,10 +151,26 @@ namespace DorneBex
 		{
 			m_LastHoneyTime = Time.time;
 			m_LastHoneyCount = EventTracker.Instance.HoneyCollects + EventTracker.Instance.HiveCollects;
+			m_SecondsLeft = int.MaxValue;
 		}
 		#endregion
 
 		#region Private Methods
+		/// <summary>
+		/// Ticks once a second in the last three seconds before the time allowed runs out, louder each second.
+		/// </summary>
+		private void TicTac()
+		{
+			int l_SecondsLeft = Mathf.CeilToInt(m_Task.Amount - (Time.time - m_LastHoneyTime));
+
+			if (l_SecondsLeft < m_SecondsLeft && l_SecondsLeft > 0 && l_SecondsLeft <= 3)
+			{
+				MenuSound.Instance.PlayTicTac((4 - l_SecondsLeft) / 3.0f);
+			}
+
+			m_SecondsLeft = l_SecondsLeft;
+		}
+
 		private void UpdateColor()
 		{
 			if (m_StateWidget != null)

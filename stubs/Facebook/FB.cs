@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): signs in the local profile from StubData/FacebookProfile.json and answers Graph queries from it, on the next frame.
+// Stand-in for the Facebook SDK (Facebook.Unity): signs in the local profile from StubData/FacebookProfile.json and answers Graph queries from it, on the next frame; the session is kept across starts in a token file in the persistent-data folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -101,6 +101,9 @@ namespace Facebook.Unity
 		#region Fields
 		private const string PROFILE_FILE = "FacebookProfile.json";
 
+		/// <summary>Keeps the signed-in user's token across starts, in the persistent-data folder.</summary>
+		private const string TOKEN_FILE = "FacebookToken.txt";
+
 		private static bool g_IsInitialized = false;
 
 		/// <summary>The signed-in profile, null when logged out.</summary>
@@ -123,13 +126,19 @@ namespace Facebook.Unity
 
 		#region Public Methods
 		/// <summary>
-		/// Initializes the SDK; the callback runs on the next frame. The overlay callback is never called
-		/// (the stand-in shows no overlay).
+		/// Initializes the SDK, signing in again the user whose token was kept from an earlier start; the
+		/// callback runs on the next frame. The overlay callback is never called (the stand-in shows no overlay).
 		/// </summary>
 		public static void Init(InitDelegate in_OnInitComplete, HideUnityDelegate in_OnHideUnity)
 		{
 			ServiceRunner.NextFrame(() =>
 			{
+				FacebookProfile l_Profile = FacebookProfile.Load(Path.Combine(AppContext.BaseDirectory, "StubData", PROFILE_FILE));
+				if (l_Profile != null && File.Exists(TokenPath) && File.ReadAllText(TokenPath) == Token(l_Profile))
+				{
+					SignIn(l_Profile);
+				}
+
 				g_IsInitialized = true;
 				if (in_OnInitComplete != null)
 				{
@@ -163,8 +172,8 @@ namespace Facebook.Unity
 				}
 				else
 				{
-					g_Profile = l_Profile;
-					AccessToken.CurrentAccessToken = new AccessToken("StandInToken-" + l_Profile.Id, l_Profile.Id);
+					SignIn(l_Profile);
+					File.WriteAllText(TokenPath, AccessToken.CurrentAccessToken.TokenString);
 					l_Result = FacebookResult.Success(new Dictionary<string, object>
 					{
 						{ "user_id", l_Profile.Id },
@@ -179,11 +188,12 @@ namespace Facebook.Unity
 			});
 		}
 
-		/// <summary>Signs the user out at once.</summary>
+		/// <summary>Signs the user out at once; the next start is signed out too.</summary>
 		public static void LogOut()
 		{
 			g_Profile = null;
 			AccessToken.CurrentAccessToken = null;
+			File.Delete(TokenPath);
 		}
 
 		/// <summary>
@@ -209,6 +219,23 @@ namespace Facebook.Unity
 		#endregion
 
 		#region Private Methods
+		/// <summary>The token file in the persistent-data folder.</summary>
+		private static string TokenPath
+		{
+			get { return Path.Combine(UnityEngine.Application.persistentDataPath, TOKEN_FILE); }
+		}
+
+		private static string Token(FacebookProfile in_Profile)
+		{
+			return "StandInToken-" + in_Profile.Id;
+		}
+
+		private static void SignIn(FacebookProfile in_Profile)
+		{
+			g_Profile = in_Profile;
+			AccessToken.CurrentAccessToken = new AccessToken(Token(in_Profile), in_Profile.Id);
+		}
+
 		private static FacebookResult Answer(string in_Query)
 		{
 			string l_Path = in_Query;

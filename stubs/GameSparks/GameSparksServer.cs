@@ -1,4 +1,4 @@
-// Stand-in for the GameSparks cloud (game server): in-memory players seeded from StubData/GameSparksServer.json, answering the game's script events.
+// Stand-in for the GameSparks cloud (game server): players kept in a store file beside the persistent-data folder, seeded from StubData/GameSparksServer.json, answering the game's script events.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,14 +8,18 @@ using Facebook.Unity;
 namespace GameSparks.Core
 {
 	/// <summary>
-	/// The in-memory server. Highscores are stored per player under keys "highscore_&lt;level&gt;";
-	/// SAVE_USERDATA stores Total, Theme and ExtraGelee as currencies 1 to 3. Static state; the field
-	/// initializers load the seed again when a test re-runs the type initializer.
+	/// The server. Highscores are stored per player under keys "highscore_&lt;level&gt;"; SAVE_USERDATA
+	/// stores Total, Theme and ExtraGelee as currencies 1 to 3. The players' data is read from the store
+	/// file (the seed until there is one) at each request and written back when it changes; only the
+	/// signed-in player is kept in memory.
 	/// </summary>
 	internal static class GameSparksServer
 	{
 		#region Fields
 		private const string SEED_FILE = "GameSparksServer.json";
+
+		/// <summary>The store file, in the folder that holds the persistent-data folder.</summary>
+		private const string STORE_FILE = "GameSparksServer.json";
 
 		private const string HIGHSCORE_KEY = "highscore_";
 
@@ -23,10 +27,10 @@ namespace GameSparks.Core
 		private static string g_PlayerId = null;
 
 		/// <summary>Player id → key → score.</summary>
-		private static Dictionary<string, Dictionary<string, long>> g_Highscores = LoadSeed();
+		private static Dictionary<string, Dictionary<string, long>> g_Highscores = null;
 
 		/// <summary>Player id → currencies 1 to 3.</summary>
-		private static Dictionary<string, long[]> g_Currencies = new Dictionary<string, long[]>();
+		private static Dictionary<string, long[]> g_Currencies = null;
 		#endregion
 
 		#region Internal Methods
@@ -62,6 +66,7 @@ namespace GameSparks.Core
 				return Error("JSONData", "REQUIRED");
 			}
 
+			Load();
 			out_ScriptData = new GSData();
 			switch (in_EventKey)
 			{
@@ -93,10 +98,12 @@ namespace GameSparks.Core
 							SetHighscore(g_Highscores, g_PlayerId, HIGHSCORE_KEY + l_Level.Value, l_Score.Value);
 						}
 					}
+					Save();
 					break;
 
 				case "SAVE_USERDATA":
 					g_Currencies[g_PlayerId] = new long[] { l_Data.GetLong("Total") ?? 0, l_Data.GetLong("Theme") ?? 0, l_Data.GetLong("ExtraGelee") ?? 0 };
+					Save();
 					break;
 			}
 			return null;
@@ -111,6 +118,7 @@ namespace GameSparks.Core
 				return Error("authentication", "NOTAUTHORIZED");
 			}
 
+			Load();
 			long[] l_Currencies;
 			out_Currencies = g_Currencies.TryGetValue(g_PlayerId, out l_Currencies) ? (long[])l_Currencies.Clone() : new long[3];
 			return null;
@@ -139,24 +147,61 @@ namespace GameSparks.Core
 			}
 		}
 
-		/// <summary>
-		/// Reads the seed: { "highscores": [ { "userId", "key", "score" }, ... ] }; empty without the file.
-		/// </summary>
-		private static Dictionary<string, Dictionary<string, long>> LoadSeed()
+		/// <summary>The store file beside the persistent-data folder.</summary>
+		private static string StorePath
 		{
-			Dictionary<string, Dictionary<string, long>> l_Table = new Dictionary<string, Dictionary<string, long>>();
-			string l_Path = Path.Combine(AppContext.BaseDirectory, "StubData", SEED_FILE);
+			get { return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(UnityEngine.Application.persistentDataPath).TrimEnd(Path.DirectorySeparatorChar)), STORE_FILE); }
+		}
+
+		/// <summary>
+		/// Reads the store file, or the seed while there is none: { "highscores": [ { "userId", "key",
+		/// "score" }, ... ], "currencies": [ { "userId", "values": [ 1, 2, 3 ] }, ... ] }; empty without either.
+		/// </summary>
+		private static void Load()
+		{
+			g_Highscores = new Dictionary<string, Dictionary<string, long>>();
+			g_Currencies = new Dictionary<string, long[]>();
+			string l_Path = File.Exists(StorePath) ? StorePath : Path.Combine(AppContext.BaseDirectory, "StubData", SEED_FILE);
 			if (File.Exists(l_Path))
 			{
 				using (JsonDocument l_Document = JsonDocument.Parse(File.ReadAllText(l_Path)))
 				{
 					foreach (JsonElement l_Entry in l_Document.RootElement.GetProperty("highscores").EnumerateArray())
 					{
-						SetHighscore(l_Table, l_Entry.GetProperty("userId").GetString(), l_Entry.GetProperty("key").GetString(), l_Entry.GetProperty("score").GetInt64());
+						SetHighscore(g_Highscores, l_Entry.GetProperty("userId").GetString(), l_Entry.GetProperty("key").GetString(), l_Entry.GetProperty("score").GetInt64());
+					}
+
+					JsonElement l_Currencies;
+					if (l_Document.RootElement.TryGetProperty("currencies", out l_Currencies))
+					{
+						foreach (JsonElement l_Entry in l_Currencies.EnumerateArray())
+						{
+							g_Currencies[l_Entry.GetProperty("userId").GetString()] = JsonSerializer.Deserialize<long[]>(l_Entry.GetProperty("values").GetRawText());
+						}
 					}
 				}
 			}
-			return l_Table;
+		}
+
+		/// <summary>Writes the players' data to the store file.</summary>
+		private static void Save()
+		{
+			List<object> l_Highscores = new List<object>();
+			foreach (KeyValuePair<string, Dictionary<string, long>> l_Player in g_Highscores)
+			{
+				foreach (KeyValuePair<string, long> l_Score in l_Player.Value)
+				{
+					l_Highscores.Add(new { userId = l_Player.Key, key = l_Score.Key, score = l_Score.Value });
+				}
+			}
+
+			List<object> l_Currencies = new List<object>();
+			foreach (KeyValuePair<string, long[]> l_Player in g_Currencies)
+			{
+				l_Currencies.Add(new { userId = l_Player.Key, values = l_Player.Value });
+			}
+
+			File.WriteAllText(StorePath, JsonSerializer.Serialize(new { highscores = l_Highscores, currencies = l_Currencies }));
 		}
 		#endregion
 	}

@@ -47,7 +47,7 @@ namespace UnityEngine
 		#region Properties
 
 		/// <summary>Volume in [0, 1].</summary>
-		public float volume { set { m_Volume = Mathf.Clamp01(value); } }
+		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 
 		/// <summary>Whether the source is playing.</summary>
 		public bool isPlaying { get { return m_IsPlaying; } }

@@ -32,6 +32,8 @@ namespace UnityEngine
 		public static float Sign(float in_F) { return in_F >= 0f ? 1f : -1f; }
 		/// <summary>Rounds to the nearest int (halves to even).</summary>
 		public static int RoundToInt(float in_F) { return (int)Math.Round(in_F); }
+		/// <summary>The smallest int not below the value.</summary>
+		public static int CeilToInt(float in_F) { return (int)Math.Ceiling(in_F); }
 
 		/// <summary>Clamps value to [min, max].</summary>
 		public static float Clamp(float in_Value, float in_Min, float in_Max)

@@ -20,11 +20,12 @@ namespace DorneBex.Tests
 		#region Public Methods
 
 		/// <summary>
-		/// A fresh process with an empty persistent-data folder; returns that folder.
+		/// A fresh process with an empty persistent-data folder, in a folder of its own beside which the
+		/// game server keeps its data; returns the persistent-data folder.
 		/// </summary>
 		public static string Reset()
 		{
-			string l_Folder = Path.Combine(Path.GetTempPath(), "DorneBexTests", Guid.NewGuid().ToString("N"));
+			string l_Folder = Path.Combine(Path.GetTempPath(), "DorneBexTests", Guid.NewGuid().ToString("N"), "PersistentData");
 			Directory.CreateDirectory(l_Folder);
 			Reset(l_Folder);
 			return l_Folder;

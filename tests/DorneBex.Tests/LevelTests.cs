@@ -62,6 +62,7 @@ namespace DorneBex.Tests
 			Assert.Equal(5, MadBeeController.Instance.BeeCount);
 			Assert.NotNull(GameObject.Find("Bee Text"));
 			Assert.Null(GameObject.Find("Broken Pot Text"));
+			Assert.Null(GameObject.Find("Mission Failed Text"));
 			Game.Do("run 0.5");
 			Assert.Equal(Score.Instance.Honey.ToString(), Text("Score/Score Container/Label"));
 			Assert.All(UnityEngine.Object.FindObjectsOfType<BeeController2>().Where(in_Bee => in_Bee.transform.parent == MadBeeController.Instance.transform), in_Bee => Assert.Equal(BeeController2.CharacterState.Rage, in_Bee.CurrentState));
@@ -109,10 +110,22 @@ namespace DorneBex.Tests
 			Assert.Equal(LevelTaskManager.Instance.Yellow, GameObject.Find("Tasks/Plank/State").GetComponent<UISprite>().color);
 			Assert.Null(GameObject.Find("Tasks/Plank/Plank/Plank"));
 
+			// The bee task met at GO plays nothing; the honey task plays its sound once, when it is met.
+			AudioSource l_TaskComplete = GameObject.Find("MenuSound/TaskComplete").GetComponent<AudioSource>();
+			Assert.False(l_TaskComplete.isPlaying);
+			RunUntil(() => l_TaskComplete.isPlaying);
+			Assert.Equal(25, Score.Instance.Honey);
+			l_TaskComplete.Stop();
+			Game.Do("run 1");
+			Assert.False(l_TaskComplete.isPlaying);
+
 			RunUntil(() => EventTracker.Instance.HitsByBee == 3);
 			Game.Do("run 0.1");
 			Assert.Equal(LevelTaskManager.Instance.Red, l_Bees.color);
+			RunTo(159f);
+			Game.Do("tap");
 			Assert.Contains("menu=GameOver bear=Dead", Game.Do("run 8"));
+			Assert.Equal(1, EventTracker.Instance.HoleJumps);
 			Assert.NotNull(GameObject.Find("Mission Failed Text"));
 			Assert.False(PlayerData.Instance.LastLevelResult.IsVictory);
 		}
@@ -391,8 +404,38 @@ namespace DorneBex.Tests
 			Go();
 			Game.Do("run 5");
 			Assert.Equal(LevelTaskManager.Instance.Green, GameObject.Find("Tasks/Plank/State").GetComponent<UISprite>().color);
-			Assert.Contains("menu=Victory", Game.Do("run 16"));
+			RunTo(129f);
+			Game.Do("tap");
+			Assert.Contains("menu=Victory", Game.Do("run 12"));
 			Assert.True(PlayerData.Instance.LastLevelResult.IsVictory);
+		}
+
+		[Fact]
+		public void TheHoneyTaskTicksLouderEachSecondInItsLastThreeSecondsBeforeItFails()
+		{
+			Game.Reset();
+			Game.Start();
+			Load(6);
+			// No sections past the start section: the honey ends there.
+			Host.SetField(SectionSpawner.Instance, "m_SpawnDifficulty", "5");
+			Go();
+			AudioSource l_TicTac = GameObject.Find("MenuSound/TicTac").GetComponent<AudioSource>();
+			UISprite l_State = GameObject.Find("Tasks/Plank/State").GetComponent<UISprite>();
+			System.Collections.Generic.List<(float, float)> l_Ticks = new System.Collections.Generic.List<(float, float)>();
+
+			RunUntil(() =>
+			{
+				if (l_TicTac.isPlaying)
+				{
+					l_Ticks.Add((Time.time, l_TicTac.volume));
+					l_TicTac.Stop();
+				}
+				return l_State.color.Equals(LevelTaskManager.Instance.Red);
+			});
+
+			Assert.Equal(new[] { 1f / 3f, 2f / 3f, 1f }, l_Ticks.Select(in_Tick => in_Tick.Item2));
+			// A second apart, the last a second before the time runs out.
+			Assert.Equal(new[] { 1f, 1f, 1f }, new[] { l_Ticks[1].Item1 - l_Ticks[0].Item1, l_Ticks[2].Item1 - l_Ticks[1].Item1, Time.time - l_Ticks[2].Item1 }.Select(in_Gap => (float)Math.Round(in_Gap, 1)));
 		}
 
 		[Fact]

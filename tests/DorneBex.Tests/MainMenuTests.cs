@@ -96,6 +96,7 @@ namespace DorneBex.Tests
 			Assert.True(l_Music.isPlaying);
 
 			Assert.Contains("menu=Options", Game.Do("click OptionsButton"));
+			Assert.True(GameObject.Find("Managers/MenuSound/Click").GetComponent<AudioSource>().isPlaying);
 			Assert.Contains("menu=NONE", Game.Do("click OptionsButton"));
 			Game.Do("click OptionsButton");
 			Assert.Contains("menu=Credits", Game.Do("click CreditsButton"));
@@ -206,6 +207,11 @@ namespace DorneBex.Tests
 			Game.Do("click PlayButton");
 			Assert.True(IsHiddenUntil(l_Background, LevelConfiguration.Instance.GetLevel(0).SceneName));
 			Assert.Same(GameObject.Find("UI Root").transform, l_Log.GetComponentInParent<DebugGUI>().transform.parent);
+			Game.Do("click Pause Button");
+			Game.Do("click RestartButton");
+			Game.Do("run 1");
+			Assert.True(l_Background.enabled);
+			Assert.Same(GameObject.Find("UI Root").transform, l_Log.GetComponentInParent<DebugGUI>().transform.parent);
 			Game.Do("click GoButton");
 			Game.Do("click Pause Button");
 			Game.Do("click MainMenuButton");
@@ -226,6 +232,17 @@ namespace DorneBex.Tests
 			Assert.Equal("Hide   1280 x 720", Text("SoftButtonBarLabel"));
 			Game.Do("click SoftButtonBarButton");
 			Assert.Equal(816, Screen.height);
+
+			// On a later visit of the main menu the click still shows the bar.
+			Game.Do("click LevelButton0");
+			Game.Do("click PlayButton");
+			Game.Do("run 3");
+			Game.Do("click Pause Button");
+			Game.Do("click MainMenuButton");
+			Game.Do("run 4");
+			Assert.Equal("Show   1280 x 816", Text("SoftButtonBarLabel"));
+			Game.Do("click SoftButtonBarButton");
+			Assert.Equal("Hide   1280 x 720", Text("SoftButtonBarLabel"));
 		}
 
 		#endregion

@@ -34,7 +34,7 @@ namespace DorneBex.Tests
 		[Fact]
 		public void TheFacebookButtonLogsInLoadsProfileAndFriendsUnderOneIndicatorLogsOutAndInAgain()
 		{
-			Game.Reset();
+			string l_Folder = Game.Reset();
 			Game.Start();
 			Game.Do("run 2.5");
 			Game.Do("click OptionsButton");
@@ -76,12 +76,21 @@ namespace DorneBex.Tests
 			Assert.NotNull(GameObject.Find("LogoutLabel"));
 			Assert.Equal(new[] { "Jonas", "Mia", "Tim" }, FriendsWithPictures());
 			Assert.Empty(l_Problems);
+
+			// The next start is signed in by itself: profile, friends and backend, without a click.
+			Game.Reset(l_Folder);
+			Game.Start();
+			Game.Do("run 3");
+			Assert.True(SocialManager.IsLoggedIn);
+			Assert.Equal("Lena", SocialManager.Instance.SocialData.UserName);
+			Assert.Equal(new[] { "Jonas", "Mia", "Tim" }, FriendsWithPictures());
+			Assert.Equal(52, SocialManager.Instance.SocialData.Friends[TIM].Highscores[0]);
 		}
 
 		[Fact]
 		public void TheBackendSyncsAfterTheProfileAndLaterSavesReachTheServer()
 		{
-			Game.Reset();
+			string l_Folder = Game.Reset();
 			Game.Start();
 			MainMenuTests.Played(15, 20, 30, 40, 45);
 			Game.Do("run 2.5");
@@ -90,13 +99,18 @@ namespace DorneBex.Tests
 			Assert.Equal(52, SocialManager.Instance.SocialData.Friends[TIM].Highscores[0]);
 			Assert.Equal(-1, SocialManager.Instance.SocialData.Friends[JONAS].Highscores[1]);
 
-			// Unlocking the next theme saves it online; what the device lost comes back on the next login.
+			// Unlocking the next theme saves it online; on a new device (the save folder lost) it comes
+			// back with the scores at the login.
 			Game.Do("click NextThemeButton");
 			Game.Do("click UnlockThemeButton");
 			Game.Do("run 0.5");
-			PlayerData.Instance.Theme = 0;
-			PlayerData.Instance.SetScoreForLevel(4, 0);
-			LogOutAndIn();
+			Application.Quit();
+			System.IO.Directory.Delete(l_Folder, true);
+			Game.Reset(l_Folder);
+			Game.Start();
+			Game.Do("run 2.5");
+			Assert.Equal(0, PlayerData.Instance.Theme);
+			LogIn();
 			Assert.Equal(1, PlayerData.Instance.Theme);
 			Assert.Equal(45, PlayerData.Instance.GetScoreForLevel(4));
 		}
