@@ -169,37 +169,43 @@ namespace DorneBex.Play
 		{
 			GameObject l_Object = in_Transform.gameObject;
 			string l_Line = new string(' ', in_Depth * 2) + l_Object.name;
+			UIRect l_Rect = l_Object.GetComponent<UIRect>();
+			UILabel l_Label = l_Object.GetComponent<UILabel>();
+			UIToggle l_Toggle = l_Object.GetComponent<UIToggle>();
+			UITexture l_Texture = l_Object.GetComponent<UITexture>();
+			Collider2D l_Collider = l_Object.GetComponent<Collider2D>();
+			AudioSource l_Sound = l_Object.GetComponent<AudioSource>();
 
-			if (l_Object.GetComponent<UIRect>() != null && !l_Object.GetComponent<UIRect>().enabled)
+			if (l_Rect != null && !l_Rect.enabled)
 			{
 				l_Line += " hidden";
 			}
-			else if (l_Object.GetComponent<UILabel>() != null)
+			else if (l_Label != null)
 			{
-				l_Line += " \"" + l_Object.GetComponent<UILabel>().text.Replace("\n", "\\n") + "\"";
+				l_Line += " \"" + l_Label.text.Replace("\n", "\\n") + "\"";
 			}
 
-			if (l_Object.GetComponent<UIToggle>() != null)
+			if (l_Toggle != null)
 			{
-				l_Line += " toggle=" + l_Object.GetComponent<UIToggle>().value;
+				l_Line += " toggle=" + l_Toggle.value;
 			}
 
-			if (l_Object.GetComponent<UITexture>() != null && l_Object.GetComponent<UITexture>().mainTexture != null)
+			if (l_Texture != null && l_Texture.mainTexture != null)
 			{
-				l_Line += " picture=" + l_Object.GetComponent<UITexture>().mainTexture.name;
+				l_Line += " picture=" + l_Texture.mainTexture.name;
 			}
 
-			if (l_Object.GetComponent<UIRect>() != null && l_Object.GetComponent<UIRect>().alpha < 1.0f)
+			if (l_Rect != null && l_Rect.alpha < 1.0f)
 			{
-				l_Line += " alpha=" + l_Object.GetComponent<UIRect>().alpha.ToString("0.00", CultureInfo.InvariantCulture);
+				l_Line += " alpha=" + l_Rect.alpha.ToString("0.00", CultureInfo.InvariantCulture);
 			}
 
-			if (l_Object.GetComponent<Collider2D>() != null && !l_Object.GetComponent<Collider2D>().enabled)
+			if (l_Collider != null && !l_Collider.enabled)
 			{
 				l_Line += " collider=off";
 			}
 
-			if (l_Object.GetComponent<AudioSource>() != null && l_Object.GetComponent<AudioSource>().isPlaying)
+			if (l_Sound != null && l_Sound.isPlaying)
 			{
 				l_Line += " sound=playing";
 			}

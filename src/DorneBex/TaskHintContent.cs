@@ -99,12 +99,14 @@ namespace DorneBex
 				}
 			}
 
-			if (IsSuccess && !m_WasSuccess)
+			bool l_IsSuccess = IsSuccess;
+
+			if (l_IsSuccess && !m_WasSuccess)
 			{
 				MenuSound.Instance.PlayTaskComplete();
 			}
 
-			m_WasSuccess = IsSuccess;
+			m_WasSuccess = l_IsSuccess;
 			UpdateColor();
 		}
 		#endregion

@@ -133,8 +133,8 @@ namespace Facebook.Unity
 		{
 			ServiceRunner.NextFrame(() =>
 			{
-				FacebookProfile l_Profile = FacebookProfile.Load(Path.Combine(AppContext.BaseDirectory, "StubData", PROFILE_FILE));
-				if (l_Profile != null && File.Exists(TokenPath) && File.ReadAllText(TokenPath) == Token(l_Profile))
+				FacebookProfile l_Profile = File.Exists(TokenPath) ? FacebookProfile.Load(Path.Combine(AppContext.BaseDirectory, "StubData", PROFILE_FILE)) : null;
+				if (l_Profile != null && File.ReadAllText(TokenPath) == Token(l_Profile))
 				{
 					SignIn(l_Profile);
 				}

@@ -16,10 +16,8 @@ namespace GameSparks.Core
 	internal static class GameSparksServer
 	{
 		#region Fields
+		/// <summary>The seed's name, and the store file's, which stands in the folder that holds the persistent-data folder.</summary>
 		private const string SEED_FILE = "GameSparksServer.json";
-
-		/// <summary>The store file, in the folder that holds the persistent-data folder.</summary>
-		private const string STORE_FILE = "GameSparksServer.json";
 
 		private const string HIGHSCORE_KEY = "highscore_";
 
@@ -150,7 +148,7 @@ namespace GameSparks.Core
 		/// <summary>The store file beside the persistent-data folder.</summary>
 		private static string StorePath
 		{
-			get { return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(UnityEngine.Application.persistentDataPath).TrimEnd(Path.DirectorySeparatorChar)), STORE_FILE); }
+			get { return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(UnityEngine.Application.persistentDataPath).TrimEnd(Path.DirectorySeparatorChar)), SEED_FILE); }
 		}
 
 		/// <summary>
@@ -161,7 +159,8 @@ namespace GameSparks.Core
 		{
 			g_Highscores = new Dictionary<string, Dictionary<string, long>>();
 			g_Currencies = new Dictionary<string, long[]>();
-			string l_Path = File.Exists(StorePath) ? StorePath : Path.Combine(AppContext.BaseDirectory, "StubData", SEED_FILE);
+			string l_Path = StorePath;
+			l_Path = File.Exists(l_Path) ? l_Path : Path.Combine(AppContext.BaseDirectory, "StubData", SEED_FILE);
 			if (File.Exists(l_Path))
 			{
 				using (JsonDocument l_Document = JsonDocument.Parse(File.ReadAllText(l_Path)))
