@@ -31,7 +31,7 @@ namespace DorneBex
                     textures.Add(SocialManager.Instance.SocialData.UserTexture);
                 }
 
-                if (SocialManager.Instance.FriendsPerLevel != null)
+                if (SocialManager.Instance.FriendsPerThemeEnd != null)
                 {
                     List<FriendData> friends = SocialManager.Instance.FriendsPerThemeEnd[in_Theme - 1];
 
@@ -39,7 +39,7 @@ namespace DorneBex
                     {
                         // Caps the total at three avatars: two friends if the player's avatar is
                         // already listed, otherwise three.
-                        for (int i = 0; i < Mathf.Min(friends.Count, textures.Count == 1 ? 2 : 3); i++)
+                        for (int i = 0; i < friends.Count && textures.Count < 3; i++)
                         {
                             textures.Add(friends[i].UserTexture);
                         }
@@ -72,7 +72,7 @@ namespace DorneBex
 
                     if (friends != null)
                     {
-                        for (int i = 0; i < Mathf.Min(friends.Count, textures.Count == 1 ? 2 : 3); i++)
+                        for (int i = 0; i < friends.Count && textures.Count < 3; i++)
                         {
                             textures.Add(friends[i].UserTexture);
                         }

@@ -897,7 +897,7 @@ namespace DorneBex
 					{
 						CharacterDopedEvent.Invoke(false);
 					}
-					m_AnimationController.speed = 1;
+					m_AnimationController.speed = m_AnimationStartSpeed;
 					m_Speed = m_StartSpeed;
 				}
 				else

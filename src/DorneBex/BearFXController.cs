@@ -42,7 +42,7 @@ namespace DorneBex
         //Bear Sprites
         [Tooltip("The parent object under which all character sprites are parented")]
         [SerializeField] private Transform m_BearSpiteParent;
-        private SpriteRenderer[] m_BearSprites;
+        private SpriteRenderer[] m_BearSprites = new SpriteRenderer[0];
 
         private int m_LandFXCurrentPower;
         private bool m_IsCharacterDoped = false;
@@ -97,7 +97,7 @@ namespace DorneBex
                 m_DopedParticles.Stop();
 
             // Sprites are collected once here, so sprites added under the parent later never blink
-            // or get reset.
+            // or get reset; without a parent there are none.
             if (m_BearSpiteParent != null)
                 m_BearSprites = m_BearSpiteParent.GetComponentsInChildren<SpriteRenderer>();
         }
@@ -130,7 +130,8 @@ namespace DorneBex
         {
             // Uses the power stored by the last landing event, not the one current when the Invoke
             // was scheduled.
-            m_LandFX.Emit(m_LandFXCurrentPower);
+            if (m_LandFX != null)
+                m_LandFX.Emit(m_LandFXCurrentPower);
         }
 
         #region Public Methods
@@ -175,8 +176,7 @@ namespace DorneBex
 
         private void HandleCharacterBullheadEvent(bool in_IsBullheading)
         {
-            // Both the particle system and the trail must be assigned, or neither is touched; the
-            // flag below is still updated either way.
+            // Both the particle system and the trail must be assigned, or neither is touched.
             if (in_IsBullheading && m_JumpFX != null && m_JumpTrail != null)
                 m_JumpFX.Play();
             if (!in_IsBullheading && m_JumpFX != null && m_JumpTrail != null)
@@ -186,9 +186,9 @@ namespace DorneBex
                 m_JumpTrail.time = 0.0f;
             }
 
-            // Update reads this flag to keep scaling the trail; it is set even if the FX are
-            // missing, and then Update would hit them.
-            m_IsBullhead = in_IsBullheading;
+            // Update reads this flag to keep scaling the trail, so it is set only when both FX
+            // are there.
+            m_IsBullhead = in_IsBullheading && m_JumpFX != null && m_JumpTrail != null;
         }
 
         private void HandleCharacterDopedEvent(bool in_IsDoped)

@@ -34,6 +34,7 @@ namespace DorneBex
         [SerializeField] private float						m_GoMadSpeed = 5.0f;
         [SerializeField] private float						m_RageSpeed = 6.0f;
         [SerializeField] private float						m_RageSpeedOffset = 1.0f;
+        private float										m_StartRageSpeed;
         private Vector3										m_RageTarget = Vector3.zero;
         [SerializeField] private float						m_OscillationAmplitude = 1.0f;
         [SerializeField] private float						m_OscillationLength = 1.0f;
@@ -140,7 +141,8 @@ namespace DorneBex
             if (m_Orientation.Equals(BeeOrientation.Randomize))
                 m_Orientation = ((UnityEngine.Random.Range(0, 2) > 0) ? BeeOrientation.Left : BeeOrientation.Right);
             // Randomized once per wake and again on each exit from Pooled. Each roll is centered
-            // on the last result, so the speed drifts across reuses.
+            // on the configured speed, so the speed does not drift across reuses.
+            m_StartRageSpeed 	= 	m_RageSpeed;
             m_RageSpeed 		= 	UnityEngine.Random.Range(m_RageSpeed - m_RageSpeedOffset, m_RageSpeed + m_RageSpeedOffset);
             m_FlyAwayRandomizer = 	UnityEngine.Random.Range(0.0f, 0.5f);
             // Caches the bear's speed at wake time, so later changes to it are not seen by this
@@ -201,7 +203,7 @@ namespace DorneBex
         {
             // Rolled again on each reuse, so a recycled bee does not repeat its last rage speed
             // and fly-away timing.
-            m_RageSpeed = UnityEngine.Random.Range(m_RageSpeed - m_RageSpeedOffset, m_RageSpeed + m_RageSpeedOffset);
+            m_RageSpeed = UnityEngine.Random.Range(m_StartRageSpeed - m_RageSpeedOffset, m_StartRageSpeed + m_RageSpeedOffset);
             m_FlyAwayRandomizer = UnityEngine.Random.Range(0.0f, 0.5f);
             foreach (LegacySpriteAnimation animation in m_WingflapAnimations)
             {

@@ -17,8 +17,6 @@ namespace DorneBex
 		#region Init
 		private void Start()
 		{
-			g_InstanceCount						= 0;
-
 			if (m_Animation == null)
 			{
 				m_Animation						= GetComponentInChildren<Animation>();
@@ -27,6 +25,15 @@ namespace DorneBex
 			if (m_ParticleSystem == null)
 			{
 				m_ParticleSystem				= GetComponentInChildren<ParticleSystem>();
+			}
+		}
+
+		private void OnDestroy()
+		{
+			// A live smoker destroyed with its scene leaves the count, so the next scene starts at zero.
+			if (m_IsInitialized)
+			{
+				g_InstanceCount--;
 			}
 		}
 		#endregion

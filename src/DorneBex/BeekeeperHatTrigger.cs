@@ -13,9 +13,13 @@ namespace DorneBex
 		#endregion
 
 		#region Init
-		private void Start()
+		private void OnDestroy()
 		{
-			g_InstanceCount						= 0;
+			// A live hat destroyed with its scene leaves the count, so the next scene starts at zero.
+			if (m_IsInitialized)
+			{
+				g_InstanceCount--;
+			}
 		}
 		#endregion
 		private void OnTriggerEnter2D(Collider2D in_Other)

@@ -148,9 +148,9 @@ namespace DorneBex
         /// <param name="type">The type of the message (error, warning, ...)</param>
         public void HandleLog(string logString, string stackTrace, LogType type)
         {
-            // Example: an error becomes "#ERROR# msg\n" plus its stack trace. Plain logs use the
-            // start colour, and warnings and errors use the highlight colour.
-            Log((LogType.Error.Equals(type) ? "#ERROR# " : (LogType.Warning.Equals(type) ? "#WARN# " : "#LOG# ")) + logString + "\n" + stackTrace.Replace("\r\n", "\n"), LogType.Log.Equals(type) ? m_StartColor : m_HighlightColor);
+            // Example: an error, assert or exception becomes "#ERROR# msg\n" plus its stack trace.
+            // Plain logs use the start colour, and warnings and errors use the highlight colour.
+            Log((LogType.Log.Equals(type) ? "#LOG# " : (LogType.Warning.Equals(type) ? "#WARN# " : "#ERROR# ")) + logString + "\n" + stackTrace.Replace("\r\n", "\n"), LogType.Log.Equals(type) ? m_StartColor : m_HighlightColor);
 
             // Any message, including plain logs, freezes game time until Continue is pressed.
             if (m_IsPausingOnLog)

@@ -16,9 +16,9 @@ namespace DorneBex
         void Start()
         {
             m_Tween = GetComponent<TweenPosition>();
-            m_Tween.from = this.transform.position;
-            // Dividing by the root's x scale turns the target's world position into root-relative
-            // units. This assumes the root is scaled evenly on every axis.
+            m_Tween.from = this.transform.position / GetComponentInParent<UIWidget>().root.transform.localScale.x;
+            // Dividing by the root's x scale turns the world positions of both ends into
+            // root-relative units. This assumes the root is scaled evenly on every axis.
             m_Tween.to = m_Target.position / GetComponentInParent<UIWidget>().root.transform.localScale.x;
             m_Tween.enabled = true;
 

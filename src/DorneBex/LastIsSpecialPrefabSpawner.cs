@@ -23,9 +23,9 @@ namespace DorneBex
             // Uses the special prefab only when the parent tutorial section's countdown is at 1; a
             // TutorialSection must exist in a parent or this throws.
             bool l_IsLast = GetComponentInParent<TutorialSection>().CountDown == 1;
-            // The offset applies to both prefabs, shifting the spawn left by one unit with the
+            // The offset applies to the special prefab only, shifting it left by one unit with the
             // default of -1.
-            GameObject l_Object = ObjectPool.Instance.Spawn(l_IsLast ? m_SpecialPrefab : m_Prefab, transform.position + new Vector3(m_SpecialOffset, 0), Quaternion.identity);
+            GameObject l_Object = ObjectPool.Instance.Spawn(l_IsLast ? m_SpecialPrefab : m_Prefab, transform.position + new Vector3(l_IsLast ? m_SpecialOffset : 0f, 0), Quaternion.identity);
             l_Object.transform.parent = m_Parent;
             if (m_TutorialTrigger != null)
             {

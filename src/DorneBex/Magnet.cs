@@ -20,13 +20,19 @@ namespace DorneBex
 
 		private void Start()
 		{
-			// Reset whenever any magnet starts, so a count left over from an earlier scene is
-			// cleared.
-			g_InstanceCount = 0;
-
 			if (m_Animation == null)
 			{
 				m_Animation = GetComponentInChildren<Animation>();
+			}
+		}
+
+		private void OnDestroy()
+		{
+			// A live magnet destroyed with its scene leaves the count, so no count is left over
+			// for the next scene.
+			if (m_IsInitialized)
+			{
+				g_InstanceCount--;
 			}
 		}
 

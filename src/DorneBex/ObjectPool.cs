@@ -195,6 +195,8 @@ namespace DorneBex
 			if (returnToPool == null)
 			{
 				UnityEngine.Debug.LogError("MISSING RETURN TO POOL SCRIPT ON GAMEOBJECT " + spawnObject.name);
+
+				return spawnObject;
 			}
 
 			returnToPool.Initialize();

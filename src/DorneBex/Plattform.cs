@@ -162,13 +162,13 @@ namespace DorneBex
 						float l_HorizontalOffset = (float)i * (float)Constants.UNIT2WIDTH + (float)j / (float)ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerDensitiy * (float)Constants.UNIT2WIDTH;
 						l_HorizontalOffset += UnityEngine.Random.Range(-1f * ThemesManager.Instance.CurrentTheme.PlattformDecoration.RandomOffset, ThemesManager.Instance.CurrentTheme.PlattformDecoration.RandomOffset);
 						l_HorizontalOffset += (float)Constants.UNIT2WIDTH / (float)ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerDensitiy / 2f;
-						// Foreground decorations sit below the walk line; negative offsets give
-						// low sorting orders.
+						// Foreground decorations sit below the walk line; the offset range maps
+						// across -32767..32767 too, so lower decorations draw earlier.
 						float l_VerticalOffset = -1f * UnityEngine.Random.Range(0f, ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerRange);
 						l_VerticalOffset *= in_ScaleFactor;
 						GameObject l_GameObject = this.SpawnDecoration(l_HorizontalOffset, l_VerticalOffset);
 						l_GameObject.GetComponent<SpriteRenderer>().sortingLayerName = Constants.FOREGROUND_DECO_LAYER;
-						l_GameObject.GetComponent<SpriteRenderer>().sortingOrder = (int)(l_VerticalOffset * 65534f / ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerRange - 32767f);
+						l_GameObject.GetComponent<SpriteRenderer>().sortingOrder = (int)(l_VerticalOffset * 65534f / ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerRange + 32767f);
 						this.m_FrontDekos[i * ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerDensitiy + j] = l_GameObject.GetComponent<SpriteRenderer>();
 						if (GameConfiguration.Instance.IsPregeneratePlattforms)
 						{

@@ -31,7 +31,7 @@ namespace DorneBex
 		private void OnDrawGizmos()
 		{
 			// Draws only when the piece is unscaled, since the gizmo uses the unscaled width.
-			if (base.transform.parent == null || base.transform.parent.localScale.magnitude == 1f)
+			if (base.transform.parent == null || base.transform.parent.localScale == Vector3.one)
 			{
 				this.m_Width = Utils.GetWidth(base.transform);
 				Gizmos.color = Color.yellow;

@@ -26,12 +26,12 @@ namespace DorneBex
 
             int l_ProbabilitySum = 0;
             // Picks a value from 0 to 99 and walks the running probability sum. For example, with
-            // weights 30 and 70, a roll of 30 or less picks the first entry. If the weights sum
-            // below 99, some rolls pick nothing.
+            // weights 30 and 70, a roll below 30 picks the first entry. If the weights sum
+            // below 100, some rolls pick nothing.
             int l_RandomProbability = Random.Range(0, 100);
             for (int i = 0; i < m_Spawns.Length; i++)
             {
-                if (m_Spawns[i].Probability + l_ProbabilitySum >= l_RandomProbability)
+                if (m_Spawns[i].Probability + l_ProbabilitySum > l_RandomProbability)
                 {
                     l_SelectedIndex = i;
                     break;

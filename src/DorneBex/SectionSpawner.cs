@@ -154,9 +154,7 @@ namespace DorneBex
                         l_Spawn = ObjectPool.Instance.Spawn(m_HardSections[l_SectionIndex], new Vector3(m_LastSpawnEnd, transform.position.y, transform.position.z), Quaternion.identity);
                         break;
                     case '3':
-                        // The upper bound is exclusive, so the last goal section is never picked;
-                        // with a single goal section, index 0 is still used.
-                        l_Spawn = ObjectPool.Instance.Spawn(m_GoalSections[UnityEngine.Random.Range(0, m_GoalSections.Length - 1)], new Vector3(m_LastSpawnEnd, transform.position.y, transform.position.z), Quaternion.identity);
+                        l_Spawn = ObjectPool.Instance.Spawn(m_GoalSections[UnityEngine.Random.Range(0, m_GoalSections.Length)], new Vector3(m_LastSpawnEnd, transform.position.y, transform.position.z), Quaternion.identity);
                         // IsGoalSpawned becomes true only after this delay, not at the moment of
                         // spawning.
                         Invoke("OnGoalSpawned", m_IsGoalSpawnedDelay);
@@ -224,12 +222,12 @@ namespace DorneBex
                 return Constants.GROUND_HEIGHT;
             }
             Section l_Section = m_CurrentSections[0];
-            // Once x is past the oldest section's end, that section is dropped if the bear has
-            // moved far enough along; otherwise the next one is used, which requires a second
-            // section in the list.
-            if (l_Section.transform.position.x + l_Section.Size.x < in_X)
+            // Once x is at or past the oldest section's end, that section is dropped if the bear
+            // has moved a bear's width past that end; otherwise the next one is used, which
+            // requires a second section in the list.
+            if (l_Section.transform.position.x + l_Section.Size.x <= in_X)
             {
-                if (m_Player.position.x - l_Section.transform.position.x + l_Section.Size.x > m_BearWidth)
+                if (m_Player.position.x - (l_Section.transform.position.x + l_Section.Size.x) > m_BearWidth)
                 {
                     m_CurrentSections.RemoveAt(0);
                     if (m_CurrentSections.Count == 0)

@@ -124,7 +124,7 @@ namespace DorneBex
                             break;
                         }
 
-                        l_CheckTheme = 0;
+                        l_CheckTheme = themeIndex;
                     }
 
                     // Progress at or past LevelCount counts as finished and goes to the last
@@ -135,9 +135,9 @@ namespace DorneBex
                     }
                     else if (l_CheckTheme != (int)LevelConfiguration.Instance.Levels[l_Progress].Theme)
                     {
-                        // A friend at the first level of a nonzero theme is listed at the end of
-                        // the preceding theme. For example, a friend at the start of theme 2 goes
-                        // into slot 1.
+                        // A friend at the first level of a theme their gelee does not pay for is
+                        // listed at the end of the preceding theme. For example, a friend at the
+                        // start of theme 2 goes into slot 1.
                         Add(ref this.m_FriendsPerThemeEnd[(int)LevelConfiguration.Instance.Levels[l_Progress].Theme - 1], friendData);
                     }
                     else

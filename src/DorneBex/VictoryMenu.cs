@@ -83,7 +83,7 @@ public class VictoryMenu : Menu
 			m_StartSpeed = m_Animations.InnerHoneyCounterAnimator.speed;
 
 		// Find honey counter in scene to animate flyout
-		m_Animations.HoneyCounter = transform.parent.parent.Find ("Score").gameObject;
+		m_Animations.HoneyCounter = transform.parent.parent.Find ("Score")?.gameObject;
 		if (m_Animations.HoneyCounter == null)
 			throw new UnityException ("The honey counter (game object named 'Score') could not be found. Did you mess up scene hierarchy? -_-");
 	}
@@ -107,6 +107,8 @@ public class VictoryMenu : Menu
 
 		m_DisplayScore = 0;
 		m_ScoreLabel.text = "0";
+		m_ActiveGeleeCount = 0;
+		m_GlobalGeleeCount = 0;
 
 		m_NeededHoneyLabels[0].text = LevelConfiguration.Instance.GetCurrentLevel().Score1Gelee.ToString();
 		m_NeededHoneyLabels[1].text = LevelConfiguration.Instance.GetCurrentLevel().Score2Gelee.ToString();
@@ -133,7 +135,14 @@ public class VictoryMenu : Menu
 	private void ScoreGlowIn()
 	{
 		m_ActiveAnimation = ActiveAnimation.Play(m_Animations.InnerHoneyCounterAnimator, m_Animations.InnerHoneyCounterGlowIn, AnimationOrTween.Direction.Forward, AnimationOrTween.EnableCondition.EnableThenPlay, AnimationOrTween.DisableCondition.DoNotDisable);
-		EventDelegate.Add(m_ActiveAnimation.onFinished, IncreaseScore);
+		if (m_ActiveAnimation != null)
+		{
+			EventDelegate.Add(m_ActiveAnimation.onFinished, IncreaseScore);
+		}
+		else
+		{
+			IncreaseScore();
+		}
 	}
 
 	private void IncreaseScore()

@@ -23,7 +23,7 @@ namespace UnityEngine
 		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 
 		/// <summary>Order within the sorting layer.</summary>
-		public int sortingOrder { set { m_SortingOrder = value; } }
+		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 
 		/// <summary>World bounds; a renderer without a sprite is an empty box at the transform's position.</summary>
 		public Bounds bounds { get { return Bounds.FromLocal(transform, LocalBounds.center, LocalBounds.extents); } }

@@ -32,6 +32,14 @@ namespace DorneBex.Tests
 			Transform l_Plattform = UnityEngine.Object.FindObjectsOfType<Plattform>().First(in_Plattform => in_Plattform.transform.position.x == 22f).transform;
 			Assert.Equal(new[] { "FunkyFieldLeft(Clone)", "FunkyFieldMiddle1(Clone)", "FunkyFieldMiddle2(Clone)", "FunkyFieldMiddle1(Clone)", "FunkyFieldRight(Clone)" }, Enumerable.Range(0, 5).Select(i => l_Plattform.GetChild(0).GetChild(i).name));
 			Assert.Contains(l_Plattform.GetComponentsInChildren<SpriteRenderer>(), in_Renderer => in_Renderer.sortingLayerName == Constants.BACKGROUND_DECO_LAYER);
+			int[] l_FrontOrders = l_Plattform.GetComponentsInChildren<SpriteRenderer>().Where(in_Renderer => in_Renderer.sortingLayerName == Constants.FOREGROUND_DECO_LAYER).Select(in_Renderer => in_Renderer.sortingOrder).ToArray();
+			Assert.NotEmpty(l_FrontOrders);
+			Assert.All(l_FrontOrders, in_Order => Assert.InRange(in_Order, short.MinValue, short.MaxValue));
+
+			// The start section answers for the ground until the bear is past its end, not once the
+			// bear's front is.
+			RunTo(39.8f);
+			Assert.Equal("StartSection", SectionSpawner.Instance.LastSection.name);
 			RunUntil(() => l_First.transform.position.x > 40f && !l_First.GetComponent<ReturnToPool>().IsInPool);
 
 			RunTo(130f);
@@ -153,7 +161,7 @@ namespace DorneBex.Tests
 			Transform l_Pointer = GameObject.Find("HoneyTutorial/Content/Pointer").transform;
 			Honey l_Hive = UnityEngine.Object.FindObjectsOfType<Honey>().First(in_Honey => in_Honey.name == "Hive" && in_Honey.transform.position.x > 70f);
 			Assert.True(Vector3.Distance(l_Hive.transform.position, l_Pointer.position) < 0.001f);
-			Assert.Equal(new[] { 81f, 83f, 85f }, UnityEngine.Object.FindObjectsOfType<Honey>().Where(in_Honey => in_Honey.name == "Honey" && in_Honey.transform.position.x > 70f && in_Honey.transform.position.x < 100f).Select(in_Honey => in_Honey.transform.position.x).OrderBy(in_X => in_X));
+			Assert.Equal(new[] { 82f, 84f, 86f }, UnityEngine.Object.FindObjectsOfType<Honey>().Where(in_Honey => in_Honey.name == "Honey" && in_Honey.transform.position.x > 70f && in_Honey.transform.position.x < 100f).Select(in_Honey => in_Honey.transform.position.x).OrderBy(in_X => in_X));
 			Assert.Equal(87f, l_Hive.transform.position.x);
 
 			Game.Do("click HoneyTutorialOkButton");
@@ -341,13 +349,21 @@ namespace DorneBex.Tests
 			RunTo(l_First.transform.position.x + 2f);
 			Assert.Equal(0, EventTracker.Instance.HitsByBee);
 
+			// A live magnet and smoker count as spawned after their Start too, and no longer once collected.
+			RunUntil(() => UnityEngine.Object.FindObjectsOfType<BeeSmoker>().Any(in_Smoker => !in_Smoker.GetComponent<ReturnToPool>().IsInPool));
+			Game.Do("run 0.1");
+			Assert.True(Magnet.IsCurrentlySpawned);
+			Assert.True(BeeSmoker.IsCurrentlySpawned);
+
 			RunUntil(() => EventTracker.Instance.Magnets == 1);
+			Assert.False(Magnet.IsCurrentlySpawned);
 			Assert.True(MagnetController.Instance.IsActive);
 			int l_Honey = EventTracker.Instance.HoneyCollects;
 			Game.Do("run 1");
 			Assert.Equal(l_Honey + 2, EventTracker.Instance.HoneyCollects);
 
 			RunUntil(() => EventTracker.Instance.Smokers == 1);
+			Assert.False(BeeSmoker.IsCurrentlySpawned);
 			Assert.Equal(4, MadBeeController.Instance.BeeCount);
 			Assert.True(BearFXController.Instance.BeeSmokerSprite.enabled);
 			Game.Do("run 1.1");
@@ -357,6 +373,51 @@ namespace DorneBex.Tests
 			Assert.Equal(BeeController2.CharacterState.FlyAway, l_Coughing.CurrentState);
 			Assert.Equal(3, MadBeeController.Instance.BeeCount);
 			Assert.False(MagnetController.Instance.IsActive);
+		}
+
+		[Fact]
+		public void TheBearJumpsOnABeeLandsAndIsStungWithoutItsOptionalEffects()
+		{
+			Game.Reset();
+			Game.Start();
+			// A bear with no jump or landing effects and no sprite parent, as its fields allow.
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded += (in_Scene, in_Mode) =>
+			{
+				foreach (BearFXController l_FX in UnityEngine.Object.FindObjectsOfType<BearFXController>())
+				{
+					foreach (string l_Field in new[] { "m_LandFX", "m_JumpFX", "m_JumpTrail", "m_BearSpiteParent" })
+					{
+						Host.SetField(l_FX, l_Field, null);
+					}
+				}
+			};
+			System.Collections.Generic.List<LogType> l_Types = new System.Collections.Generic.List<LogType>();
+			Application.logMessageReceived += (in_Message, in_Stack, in_Type) => l_Types.Add(in_Type);
+			Load(3);
+			Go();
+
+			RunUntil(() => FlyingBeeAhead(9f) != null);
+			Game.Do("tap");
+			RunUntil(() => BearController.Instance.CurrentState == BearController.CharacterState.Bullhead);
+			RunUntil(() => EventTracker.Instance.HitsByBee == 1);
+			Game.Do("run 0.5");
+			Assert.DoesNotContain(LogType.Exception, l_Types);
+		}
+
+		[Fact]
+		public void WithoutTheInnerCounterAnimatorTheVictoryMenuShowsTheHoneyAtOnce()
+		{
+			Game.Reset();
+			Game.Start();
+			Load(1);
+			VictoryMenu l_Menu = UnityEngine.Object.FindObjectOfType<VictoryMenu>();
+			((VictoryMenu.VictoryMenuAnimations)typeof(VictoryMenu).GetField("m_Animations", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(l_Menu)).InnerHoneyCounterAnimator = null;
+			Go();
+			RunTo(89f);
+			Game.Do("tap");
+
+			Assert.Contains("menu=Victory", Game.Do("run 12"));
+			Assert.Equal(Score.Instance.Honey.ToString(), Text("Score Label"));
 		}
 
 		[Fact]

@@ -129,6 +129,13 @@ namespace DorneBex.Tests
 			Assert.Equal(new[] { "Avatar" }, Avatars("LevelButton4"));
 			Assert.Empty(Avatars("LevelButton3"));
 
+			// With the player and all three friends on level 1, the player and two friends are shown.
+			SocialManager.Instance.SocialData.Friends[TIM].Highscores[1] = -1;
+			SocialManager.Instance.SocialData.Friends[MIA].Highscores[1] = -1;
+			SocialManager.Instance.PrepareFriendProgressData();
+			MainMenuManager.Instance.Init(true);
+			Assert.Equal(new[] { "Avatar1", "Avatar2", "Avatar3" }, Avatars("LevelButton1"));
+
 			Game.Do("click LevelButton0");
 			Assert.Null(GameObject.Find("HighscoreSingle"));
 			Assert.Equal(new[] { "I. Tim 52 crown", "II. Lena 44 highlight", "II. Mia 44", "IV. Jonas 35" }, Lines("HighscoreGrid"));
@@ -277,14 +284,19 @@ namespace DorneBex.Tests
 			Assert.Equal(new[] { "Avatar" }, Avatars("NextThemeButton"));
 			Assert.Same(SocialManager.Instance.SocialData.UserTexture, GameObject.Find("NextThemeButton").GetComponentInChildren<UITexture>().mainTexture);
 
-			int[] l_Jonas = SocialManager.Instance.SocialData.Friends[JONAS].Highscores;
-			for (int i = 1; i < 5; i++)
+			// All three friends finished the theme, with too little gelee for the next one: the player
+			// and two of them are shown.
+			foreach (string l_Friend in new[] { TIM, MIA, JONAS })
 			{
-				l_Jonas[i] = 30;
+				int[] l_Scores = SocialManager.Instance.SocialData.Friends[l_Friend].Highscores;
+				for (int i = 0; i < 5; i++)
+				{
+					l_Scores[i] = 15;
+				}
 			}
 			SocialManager.Instance.PrepareFriendProgressData();
 			MainMenuManager.Instance.Init(true);
-			Assert.Equal(new[] { "Avatar1", "Avatar2" }, Avatars("NextThemeButton"));
+			Assert.Equal(new[] { "Avatar1", "Avatar2", "Avatar3" }, Avatars("NextThemeButton"));
 			Assert.Empty(Avatars("LevelButton1"));
 		}
 
