@@ -22,9 +22,9 @@ namespace DorneBex
         /// </summary>
         public void MoveToCameraEdge()
         {
-            float x = Utils.GetHalfScreenWidth(this.transform.position.z);
+            float halfScreenWidth = Utils.GetHalfScreenWidth(this.transform.position.z);
 
-            this.transform.position = new Vector3(Camera.main.transform.position.x + x + m_SafetyOffset, this.transform.position.y,
+            this.transform.position = new Vector3(Camera.main.transform.position.x + halfScreenWidth + m_SafetyOffset, this.transform.position.y,
                 this.transform.position.z);
         }
         #endregion

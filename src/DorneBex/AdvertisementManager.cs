@@ -95,11 +95,11 @@ namespace DorneBex
                 {
                     // Only a finished view counts as success. Skipped and Failed fall through to
                     // false on purpose.
-                    bool useProgress = false;
+                    bool isSuccess = false;
                     switch (result)
                     {
                         case ShowResult.Finished:
-                            useProgress = true;
+                            isSuccess = true;
                             break;
                         case ShowResult.Skipped:
                             break;
@@ -111,13 +111,13 @@ namespace DorneBex
 
                     if (OnInterstitialAdCallback != null)
                     {
-                        OnInterstitialAdCallback(useProgress);
+                        OnInterstitialAdCallback(isSuccess);
                     }
 
                     // A null callback is allowed; the event above still fires.
                     if (in_Callback != null)
                     {
-                        in_Callback(useProgress);
+                        in_Callback(isSuccess);
                     }
                 }
             });

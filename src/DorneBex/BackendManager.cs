@@ -127,10 +127,10 @@ namespace DorneBex
             }
 
             // Wraps one level and score so single and batched saves share one path.
-            Dictionary<int, int> dictionary = new Dictionary<int, int>();
-            dictionary.Add(in_Level, in_Score);
+            Dictionary<int, int> levelAndScores = new Dictionary<int, int>();
+            levelAndScores.Add(in_Level, in_Score);
 
-            SaveHighScores(dictionary);
+            SaveHighScores(levelAndScores);
         }
         public void SaveHighScores(Dictionary<int, int> in_LevelAndScores)
         {

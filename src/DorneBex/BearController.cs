@@ -795,13 +795,13 @@ namespace DorneBex
 		/// </summary>
 		private float GetHeight(bool in_IsPrediction)
 		{
-			float height = CharacterState.Running.Equals(CurrentState) ? 0 : Time.time - m_JumpStartTime;
+			float elapsed = CharacterState.Running.Equals(CurrentState) ? 0 : Time.time - m_JumpStartTime;
 			if (in_IsPrediction)
 			{
 				// The prediction looks one frame ahead to detect ground before passing through it.
-				height = height + Time.deltaTime;
+				elapsed = elapsed + Time.deltaTime;
 			}
-			return (m_VelocityY * height - m_Gravity * height * height) + m_JumpStartHeight;
+			return (m_VelocityY * elapsed - m_Gravity * elapsed * elapsed) + m_JumpStartHeight;
 		}
 
 

@@ -11,7 +11,7 @@ namespace DorneBex
         [SerializeField]
         private GameObject m_Prefab;
 
-        private int m_Count;
+        private int m_HitCount;
         #endregion
 
         #region member methods
@@ -40,24 +40,24 @@ namespace DorneBex
         {
             // The count never decreases, so after one hit Spawn returns null from then on. Hits
             // while disabled are not counted.
-            m_Count++;
+            m_HitCount++;
         }
 
         public override Transform Spawn()
         {
-            if (m_Count == 0)
+            if (m_HitCount == 0)
             {
-                GameObject l_GameObject = ObjectPool.Instance.Spawn(m_Prefab, this.transform.position, Quaternion.identity);
+                GameObject l_Spawned = ObjectPool.Instance.Spawn(m_Prefab, this.transform.position, Quaternion.identity);
 
-                l_GameObject.transform.parent = m_Parent;
+                l_Spawned.transform.parent = m_Parent;
 
-                if (l_GameObject.GetComponent<BeeController2>() != null)
+                if (l_Spawned.GetComponent<BeeController2>() != null)
                 {
                     // The pooled bee is set to speed 0, so it stays where it spawned.
-                    l_GameObject.GetComponent<BeeController2>().Speed = 0;
+                    l_Spawned.GetComponent<BeeController2>().Speed = 0;
                 }
 
-                return l_GameObject.transform;
+                return l_Spawned.transform;
             }
 
             return null;
