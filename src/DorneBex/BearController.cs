@@ -749,7 +749,7 @@ namespace DorneBex
 		}
 		#endregion
 
-		private void Init()
+		private void FindPauseButtonPosition()
 		{
 			GameObject btn = GameObject.Find("Pause Button");
 
@@ -778,7 +778,7 @@ namespace DorneBex
 			// while it is not found, every tap counts as valid.
 			if(m_PauseButtonPosition.Equals(Vector2.zero))
 			{
-				Init();
+				FindPauseButtonPosition();
 			}
 
 			if(m_PauseButtonPosition.Equals(Vector2.zero))
