@@ -53,8 +53,7 @@ namespace DorneBex
         {
             // Takes the first "Player"-tagged object that has a BearController; if none has one,
             // the subscriptions below throw.
-            GameObject[] m_GameObjects = GameObject.FindGameObjectsWithTag("Player");
-            foreach (GameObject go in m_GameObjects)
+            foreach (GameObject go in GameObject.FindGameObjectsWithTag("Player"))
             {
                 m_BearController = go.GetComponent<BearController>();
                 if (m_BearController != null)

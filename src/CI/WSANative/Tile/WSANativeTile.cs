@@ -38,8 +38,7 @@ namespace CI.WSANative.Tile
         {
             // A new empty list is built on every call, so callers may change it without affecting
             // each other.
-            IEnumerable<string> tileIds = new List<string>();
-            return tileIds;
+            return new List<string>();
         }
     }
 }
