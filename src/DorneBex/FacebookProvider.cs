@@ -151,9 +151,9 @@ namespace DorneBex
                     callback(null);
                     return;
                 }
-                string url2 = (string)((Dictionary<string, object>)result.ResultDictionary["data"])["url"];
+                string pictureUrl = (string)((Dictionary<string, object>)result.ResultDictionary["data"])["url"];
 
-                this.StartCoroutine(this.LoadPictureEnumerator(url2, callback));
+                this.StartCoroutine(this.LoadPictureEnumerator(pictureUrl, callback));
             });
         }
 
@@ -238,12 +238,12 @@ namespace DorneBex
                 return;
             }
 
-            List<object> l_Data = (List<object>)result.ResultDictionary["data"];
+            List<object> l_Friends = (List<object>)result.ResultDictionary["data"];
 
-            HandleFriendsList(l_Data);
+            HandleFriendsList(l_Friends);
         }
 
-        private void HandleFriendsList(List<object> l_Data)
+        private void HandleFriendsList(List<object> in_Friends)
         {
             Dictionary<string, object> l_Entry;
             string l_Id;
@@ -252,7 +252,7 @@ namespace DorneBex
 
             FriendData l_FriendData;
 
-            foreach (object entry in l_Data)
+            foreach (object entry in in_Friends)
             {
                 l_Entry = (Dictionary<string, object>)entry;
 

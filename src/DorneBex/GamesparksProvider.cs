@@ -200,7 +200,7 @@ namespace DorneBex
                     // currency counts as 0.
                     int total = (int)(in_AccountDetailsResponse.Currency1 ?? 0);
                     int theme = (int)(in_AccountDetailsResponse.Currency2 ?? 0);
-                    int extracGelee = (int)(in_AccountDetailsResponse.Currency3 ?? 0);
+                    int extraGelee = (int)(in_AccountDetailsResponse.Currency3 ?? 0);
 
                     // Each value keeps the larger of local and online. If any local value is
                     // larger, all three local values are pushed back. For example, with local XP
@@ -223,9 +223,9 @@ namespace DorneBex
                     {
                         restore = true;
                     }
-                    if (PlayerData.Instance.ExtraGelee <= extracGelee)
+                    if (PlayerData.Instance.ExtraGelee <= extraGelee)
                     {
-                        PlayerData.Instance.ExtraGelee = extracGelee;
+                        PlayerData.Instance.ExtraGelee = extraGelee;
                     }
                     else
                     {

@@ -17,9 +17,9 @@ namespace DorneBex
             m_PauseButton = GameObject.Find("Pause Button");
 
             // The play button is whichever of the first two siblings is not the pause button.
-            int sibling = (m_PauseButton.transform.GetSiblingIndex() == 0) ? 1 : 0; //because a system like: SiblingIndex 0 pauseButton --> playButton mist be avoided
+            int playButtonIndex = (m_PauseButton.transform.GetSiblingIndex() == 0) ? 1 : 0; //because a system like: SiblingIndex 0 pauseButton --> playButton mist be avoided
 
-            m_PlayButton = m_PauseButton.transform.parent.GetChild(sibling).gameObject;
+            m_PlayButton = m_PauseButton.transform.parent.GetChild(playButtonIndex).gameObject;
         }
 
         /// <summary>
