@@ -49,7 +49,7 @@ namespace DorneBex
 					this.m_SlotContainer.SetParent(this.m_PlayerGO.transform);
 					// With the defaults this is x = -5 - 5 = -10 and y = 1, so the bees start ten
 					// units behind the player.
-					this.m_SlotContainer.localPosition = new Vector3((float)(-(float)this.m_PermanentOffsetX - this.m_OffsetX), -this.m_OffsetY);
+					this.m_SlotContainer.localPosition = new Vector3(-this.m_PermanentOffsetX - this.m_OffsetX, -this.m_OffsetY);
 					break;
 				}
 			}
@@ -63,7 +63,7 @@ namespace DorneBex
 		{
 			this.m_OffsetX--;
 			this.m_BeeCount++;
-			this.m_SlotContainer.localPosition = new Vector3((float)(-(float)this.m_PermanentOffsetX - this.m_OffsetX), -this.m_OffsetY);
+			this.m_SlotContainer.localPosition = new Vector3(-this.m_PermanentOffsetX - this.m_OffsetX, -this.m_OffsetY);
 			// Only an exact match to 5 triggers game over, so the sixth and later hits do not call
 			// it again.
 			if (this.m_BeeCount == 5)
@@ -119,7 +119,7 @@ namespace DorneBex
 				lastBee.FlyAway();
 				this.m_BeeCount--;
 				this.m_OffsetX++;
-				this.m_SlotContainer.localPosition = new Vector3((float)(-(float)this.m_PermanentOffsetX - this.m_OffsetX), -this.m_OffsetY);
+				this.m_SlotContainer.localPosition = new Vector3(-this.m_PermanentOffsetX - this.m_OffsetX, -this.m_OffsetY);
 			}
 		}
 
@@ -130,7 +130,7 @@ namespace DorneBex
 				beeController2.FlyAway();
 				this.m_BeeCount--;
 				this.m_OffsetX++;
-				this.m_SlotContainer.localPosition = new Vector3((float)(-(float)this.m_PermanentOffsetX - this.m_OffsetX), -this.m_OffsetY);
+				this.m_SlotContainer.localPosition = new Vector3(-this.m_PermanentOffsetX - this.m_OffsetX, -this.m_OffsetY);
 				EventTracker.Instance.TrackBeeSmokerCollect();
 			}
 		}

@@ -96,7 +96,7 @@ namespace DorneBex
 			
 			for (int j = 0; j < in_Count; j++)
 			{
-				GameObject spawnObject							= (GameObject)Instantiate(in_Prefab, Vector3.up * 10000f, Quaternion.identity);
+				GameObject spawnObject							= Instantiate(in_Prefab, Vector3.up * 10000f, Quaternion.identity);
 				spawnObject.name								= in_Prefab.name;
 				spawnObject.transform.parent					= transform;
 				spawnObjects.Add(spawnObject);
@@ -170,7 +170,7 @@ namespace DorneBex
 			{
 				ObjectPoolRecorder.Instance.Record(in_Prefab.name, 1);
 				
-				spawnObject										= (GameObject)Instantiate(in_Prefab, in_Position, in_Rotation);
+				spawnObject										= Instantiate(in_Prefab, in_Position, in_Rotation);
 				spawnObject.name								= in_Prefab.name;
 			}
 

@@ -72,12 +72,12 @@ namespace DorneBex
 			this.m_Count++;
 			if (this.m_Count >= this.m_CheckInterval)
 			{
-				this.m_FPS = (int)((float)this.m_Count / (Time.time - this.m_CheckTime));
+				this.m_FPS = (int)(this.m_Count / (Time.time - this.m_CheckTime));
 				this.m_Count = 0;
 				this.m_CheckTime = Time.time;
 				// The Lerp parameter is clamped to 0..1. With 20/30/10: at 25 FPS the factor is
 				// 5.5, at 20 or below it is 10, and at 30 or above it is 1.
-				this.m_LimitFactor = Mathf.Lerp((float)this.m_MaximumLimit, 1f, (float)(this.m_FPS - this.m_CriticalLevel) / (float)(this.m_LowLevel - this.m_CriticalLevel));
+				this.m_LimitFactor = Mathf.Lerp(this.m_MaximumLimit, 1f, (float)(this.m_FPS - this.m_CriticalLevel) / (this.m_LowLevel - this.m_CriticalLevel));
 				// At or above m_LowLevel counts as normal, below m_CriticalLevel as critical, and
 				// anything in between as low.
 				if (this.m_FPS >= this.m_LowLevel)

@@ -81,7 +81,7 @@ namespace DorneBex
 				l_GameObject = ((!GameConfiguration.Instance.IsPregeneratePlattforms) ? ObjectPool.Instance.Spawn(ThemesManager.Instance.GetPrefabs(this.m_MiddlePieceType)[Plattform.g_MiddlePieceIndex].Prefab, l_Position, Quaternion.identity, Vector3.one) : UnityEngine.Object.Instantiate<GameObject>(ThemesManager.Instance.GetPrefabs(this.m_MiddlePieceType)[Plattform.g_MiddlePieceIndex].Prefab, l_Position, Quaternion.identity));
 				Plattform.g_MiddlePieceIndex++;
 				l_GameObject.transform.parent = this.m_Scaler;
-				l_Width = (float)Constants.UNIT2WIDTH;
+				l_Width = Constants.UNIT2WIDTH;
 				l_Position += new Vector3(l_Width, 0f, 0f);
 				l_TotalWidth += l_Width;
 				if (!GameConfiguration.Instance.IsPregeneratePlattforms)
@@ -116,7 +116,7 @@ namespace DorneBex
 			}
 			// Only the corners' ActiveWidth counts toward the total. For example, 3 units of width
 			// W plus corners of 1 each scale by 3W/(3W+2).
-			float l_ScaleFactor = (float)this.Width / l_TotalWidth;
+			float l_ScaleFactor = this.Width / l_TotalWidth;
 			this.m_Scaler.localScale = Vector3.one * l_ScaleFactor;
 			this.m_Scaler.localPosition = new Vector3(l_Offset * l_ScaleFactor, 1f, 0f);
 			base.StartCoroutine("Decorate", l_ScaleFactor);
@@ -133,9 +133,9 @@ namespace DorneBex
 				{
 					if (!this.IsHole(i, j, ThemesManager.Instance.CurrentTheme.PlattformDecoration.UpperDensitiy))
 					{
-						float l_HorizontalOffset = (float)i * (float)Constants.UNIT2WIDTH + (float)j / (float)ThemesManager.Instance.CurrentTheme.PlattformDecoration.UpperDensitiy * (float)Constants.UNIT2WIDTH;
+						float l_HorizontalOffset = (float)i * Constants.UNIT2WIDTH + (float)j / ThemesManager.Instance.CurrentTheme.PlattformDecoration.UpperDensitiy * Constants.UNIT2WIDTH;
 						l_HorizontalOffset += UnityEngine.Random.Range(-1f * ThemesManager.Instance.CurrentTheme.PlattformDecoration.RandomOffset, ThemesManager.Instance.CurrentTheme.PlattformDecoration.RandomOffset);
-						l_HorizontalOffset += (float)Constants.UNIT2WIDTH / (float)ThemesManager.Instance.CurrentTheme.PlattformDecoration.UpperDensitiy / 2f;
+						l_HorizontalOffset += (float)Constants.UNIT2WIDTH / ThemesManager.Instance.CurrentTheme.PlattformDecoration.UpperDensitiy / 2f;
 						float l_VerticalOffset = UnityEngine.Random.Range(0f, ThemesManager.Instance.CurrentTheme.PlattformDecoration.UpperRange) + ThemesManager.Instance.CurrentTheme.PlattformDecoration.WalkRange;
 						l_VerticalOffset *= in_ScaleFactor;
 						GameObject l_GameObject = this.SpawnDecoration(l_HorizontalOffset, l_VerticalOffset);
@@ -159,9 +159,9 @@ namespace DorneBex
 				{
 					if (!this.IsHole(i, j, ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerDensitiy))
 					{
-						float l_HorizontalOffset = (float)i * (float)Constants.UNIT2WIDTH + (float)j / (float)ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerDensitiy * (float)Constants.UNIT2WIDTH;
+						float l_HorizontalOffset = (float)i * Constants.UNIT2WIDTH + (float)j / ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerDensitiy * Constants.UNIT2WIDTH;
 						l_HorizontalOffset += UnityEngine.Random.Range(-1f * ThemesManager.Instance.CurrentTheme.PlattformDecoration.RandomOffset, ThemesManager.Instance.CurrentTheme.PlattformDecoration.RandomOffset);
-						l_HorizontalOffset += (float)Constants.UNIT2WIDTH / (float)ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerDensitiy / 2f;
+						l_HorizontalOffset += (float)Constants.UNIT2WIDTH / ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerDensitiy / 2f;
 						// Foreground decorations sit below the walk line; the offset range maps
 						// across -32767..32767 too, so lower decorations draw earlier.
 						float l_VerticalOffset = -1f * UnityEngine.Random.Range(0f, ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerRange);
@@ -266,7 +266,7 @@ namespace DorneBex
 		{
 			// Maps the x position to a front decoration index, then moves the two entries before
 			// it to the background layer.
-			int in_PlattformIndex = (int)((in_PosX + 1f - base.transform.position.x) / (float)(this.m_Units * Constants.UNIT2WIDTH) * (float)this.m_FrontDekos.Length) + 1;
+			int in_PlattformIndex = (int)((in_PosX + 1f - base.transform.position.x) / (this.m_Units * Constants.UNIT2WIDTH) * this.m_FrontDekos.Length) + 1;
 			for (int i = in_PlattformIndex - 2; i < in_PlattformIndex; i++)
 			{
 				if (i >= 0 && i < this.m_FrontDekos.Length && this.m_FrontDekos[i] != null)
