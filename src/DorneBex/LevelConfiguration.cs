@@ -23,8 +23,7 @@ namespace DorneBex
 				// the cast yields null and the next access tries again.
 				if (!g_Instance)
 				{
-					object levelConfiguration = Resources.Load("LevelConfiguration");
-					g_Instance = (LevelConfiguration)levelConfiguration;
+					g_Instance = (LevelConfiguration)Resources.Load("LevelConfiguration");
 				}
 
 				return g_Instance;

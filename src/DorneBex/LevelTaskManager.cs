@@ -47,8 +47,7 @@ public class LevelTaskManager : MonoBehaviour
 			return;
 		}
 
-		Level _Level = LevelConfiguration.Instance.GetCurrentLevel();
-		m_Tasks = _Level.Tasks;
+		m_Tasks = LevelConfiguration.Instance.GetCurrentLevel().Tasks;
 
 		// Find our task widgets
 		m_TaskHints = new List<TaskHintContent>();
