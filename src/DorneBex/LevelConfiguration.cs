@@ -83,16 +83,16 @@ namespace DorneBex
 
         public Level[] GetLevelsByTheme(ThemeType in_Theme)
 	    {
-	        var list = new System.Collections.Generic.List<Level>();
+	        var themeLevels = new System.Collections.Generic.List<Level>();
 	        for (int i = 0; i < m_Levels.Count; i++)
 	        {
 	            if (in_Theme == m_Levels[i].Theme)
 	            {
-	                list.Add(m_Levels[i]);
+	                themeLevels.Add(m_Levels[i]);
 	            }
 	        }
 
-	        return list.ToArray();
+	        return themeLevels.ToArray();
 	    }
 
 		public Level GetLevelBySceneName(string in_SceneName)

@@ -123,8 +123,8 @@ namespace DorneBex
 
                 List<FriendData> highscores = SocialManager.Instance.SocialData.GetHighscores(currentLevel);
 
-                bool isSelf = false;
-                int index = 0;
+                bool isSelfAdded = false;
+                int rank = 0;
                 int lastScore = int.MaxValue;
                 int sameCount = 0;
 
@@ -137,7 +137,7 @@ namespace DorneBex
 
                     if (friendScore < lastScore)
                     {
-                        index += 1 + sameCount;
+                        rank += 1 + sameCount;
                         sameCount = 0;
                     }
                     else
@@ -147,27 +147,27 @@ namespace DorneBex
 
                     // The player goes in ahead of the first friend they match or beat. On a tie
                     // both share the rank.
-                    if (!isSelf && score >= friendScore)
+                    if (!isSelfAdded && score >= friendScore)
                     {
                         GameObject selfEntry = Instantiate(m_HighscoreEntryPrefab);
-                        selfEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, score, SocialManager.Instance.SocialData.UserTexture, index, null, true);
+                        selfEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, score, SocialManager.Instance.SocialData.UserTexture, rank, null, true);
                         selfEntry.transform.parent = m_Grid.transform;
                         selfEntry.transform.localScale = Vector3.one;
 
                         if (score > friendScore)
                         {
-                            index++;
+                            rank++;
                         }
                         else
                         {
                             sameCount++;
                         }
 
-                        isSelf = true;
+                        isSelfAdded = true;
                     }
 
                     GameObject entry = Instantiate(m_HighscoreEntryPrefab);
-                    entry.GetComponent<HighscoreEntry>().Init(friend.Name, friendScore, friend.UserTexture, index, friend);
+                    entry.GetComponent<HighscoreEntry>().Init(friend.Name, friendScore, friend.UserTexture, rank, friend);
                     entry.transform.parent = m_Grid.transform;
                     entry.transform.localScale = Vector3.one;
 
@@ -176,15 +176,15 @@ namespace DorneBex
 
                 // If the player ranked below everyone shown, they are added last, on the rank after
                 // the last friend's, which skips the places tied there.
-                if (!isSelf)
+                if (!isSelfAdded)
                 {
                     if (lastScore != score)
                     {
-                        index += 1 + sameCount;
+                        rank += 1 + sameCount;
                     }
 
                     GameObject selfEntry = Instantiate(m_HighscoreEntryPrefab);
-                    selfEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, score, SocialManager.Instance.SocialData.UserTexture, index, null, true);
+                    selfEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, score, SocialManager.Instance.SocialData.UserTexture, rank, null, true);
                     selfEntry.transform.parent = m_Grid.transform;
                     selfEntry.transform.localScale = Vector3.one;
                 }

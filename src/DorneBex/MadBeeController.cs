@@ -37,13 +37,13 @@ namespace DorneBex
 		{
 			MadBeeController.g_Instance = this;
 			this.m_SlotContainer = base.transform.GetChild(0);
-			GameObject[] gameObjectsWithTag = GameObject.FindGameObjectsWithTag("Player");
-			for (int i = 0; i < gameObjectsWithTag.Length; i++)
+			GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+			for (int i = 0; i < players.Length; i++)
 			{
-				GameObject gameObject = gameObjectsWithTag[i];
-				if (gameObject.GetComponent<BearFXController>() != null)
+				GameObject player = players[i];
+				if (player.GetComponent<BearFXController>() != null)
 				{
-					this.m_PlayerGO = gameObject;
+					this.m_PlayerGO = player;
 					// Reparenting moves the slots along with the player. If no tagged object has a
 					// BearFXController, the container stays where it is.
 					this.m_SlotContainer.SetParent(this.m_PlayerGO.transform);
@@ -125,9 +125,9 @@ namespace DorneBex
 
 		public void FlyAwayAll()
 		{
-			for (BeeController2 beeController2 = this.GetLastBee(true); beeController2 != null; beeController2 = this.GetLastBee(true))
+			for (BeeController2 lastBee = this.GetLastBee(true); lastBee != null; lastBee = this.GetLastBee(true))
 			{
-				beeController2.FlyAway();
+				lastBee.FlyAway();
 				this.m_BeeCount--;
 				this.m_OffsetX++;
 				this.m_SlotContainer.localPosition = new Vector3(-this.m_PermanentOffsetX - this.m_OffsetX, -this.m_OffsetY);

@@ -25,14 +25,14 @@ namespace DorneBex
 
         public void OnClick()
         {
-            string str = m_Fallback_URL;
+            string url = m_Fallback_URL;
 
-            str = m_Android_URL;
+            url = m_Android_URL;
 
             // Device ids are appended to the query after "d=" and "&a=".
-            str = str + GlobalManager.GetUniqueDeviceID() + "&a=" + GlobalManager.GetSuperUniqueDeviceID();
+            url = url + GlobalManager.GetUniqueDeviceID() + "&a=" + GlobalManager.GetSuperUniqueDeviceID();
 
-            WWW www = new WWW(str);
+            WWW www = new WWW(url);
 
             Application.OpenURL( "market://details?id=" + m_AndroidAppId);
         }

@@ -50,19 +50,19 @@ namespace DorneBex
 			{
 				Plattform.g_EndPieceIndex = 0;
 			}
-			GameObject l_GameObject = (!GameConfiguration.Instance.IsPregeneratePlattforms) ? ObjectPool.Instance.Spawn(ThemesManager.Instance.GetPrefabs(this.m_LeftEndPieceType)[Plattform.g_EndPieceIndex].Prefab, l_Position, Quaternion.identity, Vector3.one) : UnityEngine.Object.Instantiate<GameObject>(ThemesManager.Instance.GetPrefabs(this.m_LeftEndPieceType)[Plattform.g_EndPieceIndex].Prefab, l_Position, Quaternion.identity);
-			l_GameObject.transform.parent = this.m_Scaler;
+			GameObject l_Piece = (!GameConfiguration.Instance.IsPregeneratePlattforms) ? ObjectPool.Instance.Spawn(ThemesManager.Instance.GetPrefabs(this.m_LeftEndPieceType)[Plattform.g_EndPieceIndex].Prefab, l_Position, Quaternion.identity, Vector3.one) : UnityEngine.Object.Instantiate<GameObject>(ThemesManager.Instance.GetPrefabs(this.m_LeftEndPieceType)[Plattform.g_EndPieceIndex].Prefab, l_Position, Quaternion.identity);
+			l_Piece.transform.parent = this.m_Scaler;
 			Plattform.g_EndPieceIndex++;
-			float l_Width = Utils.GetWidth(l_GameObject.transform);
+			float l_Width = Utils.GetWidth(l_Piece.transform);
 			l_Position += new Vector3(l_Width, 0f, 0f);
-			PlattformCorner l_Corner = l_GameObject.GetComponent<PlattformCorner>();
+			PlattformCorner l_Corner = l_Piece.GetComponent<PlattformCorner>();
 			l_TotalWidth += l_Corner.ActiveWidth;
 			// Used later to shift the scaler so the left piece's inactive part hangs outside the
 			// platform's origin.
 			float l_Offset = l_Corner.ActiveWidth - l_Width;
 			if (GameConfiguration.Instance.IsPregeneratePlattforms)
 			{
-				ReturnToPool l_ReturnToPool = l_GameObject.GetComponent<ReturnToPool>();
+				ReturnToPool l_ReturnToPool = l_Piece.GetComponent<ReturnToPool>();
 				ObjectPool.Instance.UnTrackObject(l_ReturnToPool);
 				// Pregenerated pieces are taken out of pool tracking so the pool never reclaims
 				// them. Pooled pieces instead spread the spawning over one frame each.
@@ -78,9 +78,9 @@ namespace DorneBex
 				{
 					Plattform.g_MiddlePieceIndex = 0;
 				}
-				l_GameObject = ((!GameConfiguration.Instance.IsPregeneratePlattforms) ? ObjectPool.Instance.Spawn(ThemesManager.Instance.GetPrefabs(this.m_MiddlePieceType)[Plattform.g_MiddlePieceIndex].Prefab, l_Position, Quaternion.identity, Vector3.one) : UnityEngine.Object.Instantiate<GameObject>(ThemesManager.Instance.GetPrefabs(this.m_MiddlePieceType)[Plattform.g_MiddlePieceIndex].Prefab, l_Position, Quaternion.identity));
+				l_Piece = ((!GameConfiguration.Instance.IsPregeneratePlattforms) ? ObjectPool.Instance.Spawn(ThemesManager.Instance.GetPrefabs(this.m_MiddlePieceType)[Plattform.g_MiddlePieceIndex].Prefab, l_Position, Quaternion.identity, Vector3.one) : UnityEngine.Object.Instantiate<GameObject>(ThemesManager.Instance.GetPrefabs(this.m_MiddlePieceType)[Plattform.g_MiddlePieceIndex].Prefab, l_Position, Quaternion.identity));
 				Plattform.g_MiddlePieceIndex++;
-				l_GameObject.transform.parent = this.m_Scaler;
+				l_Piece.transform.parent = this.m_Scaler;
 				l_Width = Constants.UNIT2WIDTH;
 				l_Position += new Vector3(l_Width, 0f, 0f);
 				l_TotalWidth += l_Width;
@@ -90,7 +90,7 @@ namespace DorneBex
 				}
 				else
 				{
-					ReturnToPool l_ReturnToPool = l_GameObject.GetComponent<ReturnToPool>();
+					ReturnToPool l_ReturnToPool = l_Piece.GetComponent<ReturnToPool>();
 					ObjectPool.Instance.UnTrackObject(l_ReturnToPool);
 					UnityEngine.Object.Destroy(l_ReturnToPool);
 				}
@@ -99,14 +99,14 @@ namespace DorneBex
 			{
 				Plattform.g_EndPieceIndex = 0;
 			}
-			l_GameObject = ((!GameConfiguration.Instance.IsPregeneratePlattforms) ? ObjectPool.Instance.Spawn(ThemesManager.Instance.GetPrefabs(this.m_RightEndPieceType)[Plattform.g_EndPieceIndex].Prefab, l_Position, Quaternion.identity, Vector3.one) : UnityEngine.Object.Instantiate<GameObject>(ThemesManager.Instance.GetPrefabs(this.m_RightEndPieceType)[Plattform.g_EndPieceIndex].Prefab, l_Position, Quaternion.identity));
-			l_GameObject.transform.parent = this.m_Scaler;
+			l_Piece = ((!GameConfiguration.Instance.IsPregeneratePlattforms) ? ObjectPool.Instance.Spawn(ThemesManager.Instance.GetPrefabs(this.m_RightEndPieceType)[Plattform.g_EndPieceIndex].Prefab, l_Position, Quaternion.identity, Vector3.one) : UnityEngine.Object.Instantiate<GameObject>(ThemesManager.Instance.GetPrefabs(this.m_RightEndPieceType)[Plattform.g_EndPieceIndex].Prefab, l_Position, Quaternion.identity));
+			l_Piece.transform.parent = this.m_Scaler;
 			Plattform.g_EndPieceIndex++;
-			l_Corner = l_GameObject.GetComponent<PlattformCorner>();
+			l_Corner = l_Piece.GetComponent<PlattformCorner>();
 			l_TotalWidth += l_Corner.ActiveWidth;
 			if (GameConfiguration.Instance.IsPregeneratePlattforms)
 			{
-				ReturnToPool l_ReturnToPool = l_GameObject.GetComponent<ReturnToPool>();
+				ReturnToPool l_ReturnToPool = l_Piece.GetComponent<ReturnToPool>();
 				ObjectPool.Instance.UnTrackObject(l_ReturnToPool);
 				UnityEngine.Object.Destroy(l_ReturnToPool);
 			}
@@ -138,14 +138,14 @@ namespace DorneBex
 						l_HorizontalOffset += (float)Constants.UNIT2WIDTH / ThemesManager.Instance.CurrentTheme.PlattformDecoration.UpperDensitiy / 2f;
 						float l_VerticalOffset = UnityEngine.Random.Range(0f, ThemesManager.Instance.CurrentTheme.PlattformDecoration.UpperRange) + ThemesManager.Instance.CurrentTheme.PlattformDecoration.WalkRange;
 						l_VerticalOffset *= in_ScaleFactor;
-						GameObject l_GameObject = this.SpawnDecoration(l_HorizontalOffset, l_VerticalOffset);
-						l_GameObject.GetComponent<SpriteRenderer>().sortingLayerName = Constants.BACKGROUND_DECO_LAYER;
+						GameObject l_Decoration = this.SpawnDecoration(l_HorizontalOffset, l_VerticalOffset);
+						l_Decoration.GetComponent<SpriteRenderer>().sortingLayerName = Constants.BACKGROUND_DECO_LAYER;
 						// Maps the offset range across the full sorting order range of
 						// -32767..32767, so higher decorations draw later.
-						l_GameObject.GetComponent<SpriteRenderer>().sortingOrder = (int)(l_VerticalOffset * 65534f / ThemesManager.Instance.CurrentTheme.PlattformDecoration.UpperRange - 32767f);
+						l_Decoration.GetComponent<SpriteRenderer>().sortingOrder = (int)(l_VerticalOffset * 65534f / ThemesManager.Instance.CurrentTheme.PlattformDecoration.UpperRange - 32767f);
 						if (GameConfiguration.Instance.IsPregeneratePlattforms)
 						{
-							ReturnToPool l_ReturnToPool = l_GameObject.GetComponent<ReturnToPool>();
+							ReturnToPool l_ReturnToPool = l_Decoration.GetComponent<ReturnToPool>();
 							ObjectPool.Instance.UnTrackObject(l_ReturnToPool);
 							UnityEngine.Object.Destroy(l_ReturnToPool);
 						}
@@ -166,13 +166,13 @@ namespace DorneBex
 						// across -32767..32767 too, so lower decorations draw earlier.
 						float l_VerticalOffset = -1f * UnityEngine.Random.Range(0f, ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerRange);
 						l_VerticalOffset *= in_ScaleFactor;
-						GameObject l_GameObject = this.SpawnDecoration(l_HorizontalOffset, l_VerticalOffset);
-						l_GameObject.GetComponent<SpriteRenderer>().sortingLayerName = Constants.FOREGROUND_DECO_LAYER;
-						l_GameObject.GetComponent<SpriteRenderer>().sortingOrder = (int)(l_VerticalOffset * 65534f / ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerRange + 32767f);
-						this.m_FrontDekos[i * ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerDensitiy + j] = l_GameObject.GetComponent<SpriteRenderer>();
+						GameObject l_Decoration = this.SpawnDecoration(l_HorizontalOffset, l_VerticalOffset);
+						l_Decoration.GetComponent<SpriteRenderer>().sortingLayerName = Constants.FOREGROUND_DECO_LAYER;
+						l_Decoration.GetComponent<SpriteRenderer>().sortingOrder = (int)(l_VerticalOffset * 65534f / ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerRange + 32767f);
+						this.m_FrontDekos[i * ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerDensitiy + j] = l_Decoration.GetComponent<SpriteRenderer>();
 						if (GameConfiguration.Instance.IsPregeneratePlattforms)
 						{
-							ReturnToPool l_ReturnToPool = l_GameObject.GetComponent<ReturnToPool>();
+							ReturnToPool l_ReturnToPool = l_Decoration.GetComponent<ReturnToPool>();
 							ObjectPool.Instance.UnTrackObject(l_ReturnToPool);
 							UnityEngine.Object.Destroy(l_ReturnToPool);
 						}
@@ -191,10 +191,10 @@ namespace DorneBex
 		/// the whole platform, are never holes. Hole runs of 0..HolesSize slots start when the
 		/// global counter hits a multiple of g_DecoHoleIndex.
 		/// </summary>
-		private bool IsHole(int in_PlattformIndex, int in_UnitIndex, int in_Density)
+		private bool IsHole(int in_UnitIndex, int in_SlotIndex, int in_Density)
 		{
 			bool isHole = false;
-			if (in_UnitIndex == 0 || in_UnitIndex == in_Density - 1 || (in_PlattformIndex == 0 && in_UnitIndex < 2) || (in_PlattformIndex == this.m_Units - 1 && in_UnitIndex >= in_Density - 2))
+			if (in_SlotIndex == 0 || in_SlotIndex == in_Density - 1 || (in_UnitIndex == 0 && in_SlotIndex < 2) || (in_UnitIndex == this.m_Units - 1 && in_SlotIndex >= in_Density - 2))
 			{
 				return isHole;
 			}
@@ -219,40 +219,40 @@ namespace DorneBex
 		{
 			Vector3 position = base.transform.position + new Vector3(in_HorizontalOffset, 1f + in_VerticalOffset, 0f);
 			Vector3 scale = Vector3.one * UnityEngine.Random.Range(ThemesManager.Instance.CurrentTheme.PlattformDecoration.LowerScale, ThemesManager.Instance.CurrentTheme.PlattformDecoration.UpperScale);
-			GameObject gameObject;
+			GameObject decoration;
 			if (GameConfiguration.Instance.IsPregeneratePlattforms)
 			{
-				gameObject = UnityEngine.Object.Instantiate<GameObject>(this.GetDecorationPrefab(), position, Quaternion.identity);
-				gameObject.transform.localScale = scale;
+				decoration = UnityEngine.Object.Instantiate<GameObject>(this.GetDecorationPrefab(), position, Quaternion.identity);
+				decoration.transform.localScale = scale;
 			}
 			else
 			{
-				gameObject = ObjectPool.Instance.Spawn(this.GetDecorationPrefab(), position, Quaternion.identity, scale);
+				decoration = ObjectPool.Instance.Spawn(this.GetDecorationPrefab(), position, Quaternion.identity, scale);
 			}
-			gameObject.GetComponent<SpriteRenderer>().color = new Color(1f - UnityEngine.Random.Range(0f, ThemesManager.Instance.CurrentTheme.PlattformDecoration.ColorRandomizer), 1f - UnityEngine.Random.Range(0f, ThemesManager.Instance.CurrentTheme.PlattformDecoration.ColorRandomizer), 1f - UnityEngine.Random.Range(0f, ThemesManager.Instance.CurrentTheme.PlattformDecoration.ColorRandomizer));
-			gameObject.transform.parent = base.transform;
-			return gameObject;
+			decoration.GetComponent<SpriteRenderer>().color = new Color(1f - UnityEngine.Random.Range(0f, ThemesManager.Instance.CurrentTheme.PlattformDecoration.ColorRandomizer), 1f - UnityEngine.Random.Range(0f, ThemesManager.Instance.CurrentTheme.PlattformDecoration.ColorRandomizer), 1f - UnityEngine.Random.Range(0f, ThemesManager.Instance.CurrentTheme.PlattformDecoration.ColorRandomizer));
+			decoration.transform.parent = base.transform;
+			return decoration;
 		}
 
 		private GameObject GetDecorationPrefab()
 		{
 			int prefabIndex = UnityEngine.Random.Range(0, ThemesManager.Instance.GetPrefabs(this.m_DecorationType).Length);
-			GameObject gameObject = ThemesManager.Instance.GetPrefabs(this.m_DecorationType)[prefabIndex].Prefab;
+			GameObject prefab = ThemesManager.Instance.GetPrefabs(this.m_DecorationType)[prefabIndex].Prefab;
 			if (!GameConfiguration.Instance.IsPregeneratePlattforms)
 			{
 				for (int i = 0; i < ThemesManager.Instance.GetPrefabs(this.m_DecorationType).Length; i++)
 				{
 					// Falls through to the next prefab that still has pooled instances. If every
 					// pool is empty, the last prefab tried is returned.
-					gameObject = ThemesManager.Instance.GetPrefabs(this.m_DecorationType)[prefabIndex % ThemesManager.Instance.GetPrefabs(this.m_DecorationType).Length].Prefab;
-					if (ObjectPool.Instance.Pool[gameObject.name].Count != 0)
+					prefab = ThemesManager.Instance.GetPrefabs(this.m_DecorationType)[prefabIndex % ThemesManager.Instance.GetPrefabs(this.m_DecorationType).Length].Prefab;
+					if (ObjectPool.Instance.Pool[prefab.name].Count != 0)
 					{
 						break;
 					}
 					prefabIndex++;
 				}
 			}
-			return gameObject;
+			return prefab;
 		}
 
 		private void FlipHorizontal(Transform in_Transform, float in_Width)
@@ -266,8 +266,8 @@ namespace DorneBex
 		{
 			// Maps the x position to a front decoration index, then moves the two entries before
 			// it to the background layer.
-			int in_PlattformIndex = (int)((in_PosX + 1f - base.transform.position.x) / (this.m_Units * Constants.UNIT2WIDTH) * this.m_FrontDekos.Length) + 1;
-			for (int i = in_PlattformIndex - 2; i < in_PlattformIndex; i++)
+			int l_FrontDekoIndex = (int)((in_PosX + 1f - base.transform.position.x) / (this.m_Units * Constants.UNIT2WIDTH) * this.m_FrontDekos.Length) + 1;
+			for (int i = l_FrontDekoIndex - 2; i < l_FrontDekoIndex; i++)
 			{
 				if (i >= 0 && i < this.m_FrontDekos.Length && this.m_FrontDekos[i] != null)
 				{

@@ -318,16 +318,16 @@ namespace DorneBex
 			newData.Add(0); // xp
 			newData.Add(string.Empty); // facebok id
 
-			List<object> levelData = new List<object>();
+			List<object> levelDatas = new List<object>();
 
 			for (int i = 0; i < LevelConfiguration.Instance.LevelCount; i++)
 			{
 				List<object> singleLevelData = NewLevelData();
 
-				levelData.Add(singleLevelData);
+				levelDatas.Add(singleLevelData);
 			}
 
-			newData.Add(levelData);
+			newData.Add(levelDatas);
 			newData.Add(-3); // init ad index to a negative value
 			newData.Add(0); // init with rate status 0
 			newData.Add(0); // extra gelee
