@@ -244,11 +244,11 @@ namespace DorneBex
 		{
 			m_Data = NewData();
 
-			IsMusicEnabled								= (bool)loadedData[0];
-			IsSoundEnabled								= (bool)loadedData[1];
-			Theme										= (int)loadedData[2];
-			XP											= (int)loadedData[3];
-			FacebookID									= (string)loadedData[4];
+			IsMusicEnabled								= (bool)loadedData[(int)Keys.IsMusicEnabled];
+			IsSoundEnabled								= (bool)loadedData[(int)Keys.IsSoundEnabled];
+			Theme										= (int)loadedData[(int)Keys.Theme];
+			XP											= (int)loadedData[(int)Keys.XP];
+			FacebookID									= (string)loadedData[(int)Keys.FacebookID];
 
 			if (loadedData.Count > (int)Keys.AdIndex)
 			{
@@ -271,7 +271,7 @@ namespace DorneBex
 			}
 
 			//load levelData
-			List<object> loadedLevelDatas				= (List<object>)loadedData[5];
+			List<object> loadedLevelDatas				= (List<object>)loadedData[(int)Keys.LevelDatas];
 
 			for (int i = 0; i < (LevelConfiguration.Instance.LevelCount); i++)
 			{
