@@ -51,7 +51,7 @@ namespace DorneBex
         /// </summary>
         private Transform BaseSpawn()
         {
-            GameObject l_Spawn;
+            GameObject l_Prefab;
             int l_NextIndex = Random.Range(0, m_SpawnObjects.Length);
             // Avoids repeating the last prefab by stepping to the next index and wrapping to 0;
             // with a single prefab it is still repeated.
@@ -60,7 +60,7 @@ namespace DorneBex
                 l_NextIndex = (l_NextIndex == (m_SpawnObjects.Length - 1)) ? 0 : l_NextIndex + 1;
             }
             m_LastSpawnIndex = l_NextIndex;
-            l_Spawn = m_SpawnObjects[l_NextIndex];
+            l_Prefab = m_SpawnObjects[l_NextIndex];
 
             Vector3 l_Position;
             if (m_LastSpawn == null)
@@ -71,7 +71,7 @@ namespace DorneBex
             {
                 l_Position = new Vector3(m_LastSpawnEnd, Mathf.Max(BearController.Instance.transform.position.y + m_TargetOffset, m_MinHeight), transform.position.z);
             }
-            GameObject l_Object = ObjectPool.Instance.Spawn(l_Spawn, l_Position, Quaternion.identity, l_Spawn.transform.localScale * m_ScaleFactor);
+            GameObject l_Object = ObjectPool.Instance.Spawn(l_Prefab, l_Position, Quaternion.identity, l_Prefab.transform.localScale * m_ScaleFactor);
             if (m_OverrideLayer)
             {
                 var l_SetLayers = l_Object.GetComponentsInChildren<SetSortingLayer>();

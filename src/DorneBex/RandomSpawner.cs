@@ -64,17 +64,17 @@ namespace DorneBex
         protected virtual GameObject SpawnFromList(int in_Index)
         {
             GameObject l_Spawn = null;
-            var l_Prefab = m_Spawns[in_Index];
-            if (l_Prefab.Prefab == null)
+            var l_Entry = m_Spawns[in_Index];
+            if (l_Entry.Prefab == null)
             {
                 Debug.LogWarning("Missing prefab, please check your random spawner!");
             }
-            else if (IsAllowedToSpawn(l_Prefab.Prefab))
+            else if (IsAllowedToSpawn(l_Entry.Prefab))
             {
-                l_Spawn = ObjectPool.Instance.Spawn(l_Prefab.Prefab, new Vector3(transform.position.x, transform.position.y + l_Prefab.OffsetY, transform.position.z), Quaternion.identity, m_Parent);
-                if (l_Prefab.ExtraPrefab != null && IsAllowedToSpawn(l_Prefab.ExtraPrefab))
+                l_Spawn = ObjectPool.Instance.Spawn(l_Entry.Prefab, new Vector3(transform.position.x, transform.position.y + l_Entry.OffsetY, transform.position.z), Quaternion.identity, m_Parent);
+                if (l_Entry.ExtraPrefab != null && IsAllowedToSpawn(l_Entry.ExtraPrefab))
                 {
-                    ObjectPool.Instance.Spawn(l_Prefab.ExtraPrefab, l_Prefab.ExtraOffset + l_Spawn.transform.position, Quaternion.identity, m_Parent);
+                    ObjectPool.Instance.Spawn(l_Entry.ExtraPrefab, l_Entry.ExtraOffset + l_Spawn.transform.position, Quaternion.identity, m_Parent);
                 }
             }
             return l_Spawn;

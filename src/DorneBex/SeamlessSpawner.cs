@@ -70,7 +70,7 @@ namespace DorneBex
 
         public override Transform Spawn()
         {
-            GameObject l_Spawn;
+            GameObject l_Prefab;
             // Picks at random but never repeats the previous index, except when there is only one
             // prefab.
             int l_NextIndex = Random.Range(0, m_SpawnObjects.Length);
@@ -79,7 +79,7 @@ namespace DorneBex
                 l_NextIndex = (l_NextIndex == (m_SpawnObjects.Length - 1)) ? 0 : l_NextIndex + 1;
             }
             m_LastSpawnIndex = l_NextIndex;
-            l_Spawn = m_SpawnObjects[l_NextIndex];
+            l_Prefab = m_SpawnObjects[l_NextIndex];
 
             Vector3 l_Position;
             if (m_LastSpawn == null)
@@ -91,7 +91,7 @@ namespace DorneBex
                 l_Position = new Vector3(m_LastSpawnEnd, transform.position.y, transform.position.z);
             }
             // The pooled object is scaled by the prefab's own scale times m_ScaleFactor.
-            GameObject l_Object = ObjectPool.Instance.Spawn(l_Spawn, l_Position, Quaternion.identity, l_Spawn.transform.localScale * m_ScaleFactor);
+            GameObject l_Object = ObjectPool.Instance.Spawn(l_Prefab, l_Position, Quaternion.identity, l_Prefab.transform.localScale * m_ScaleFactor);
             if (m_OverrideLayer)
             {
                 var l_SetLayers = l_Object.GetComponentsInChildren<SetSortingLayer>();
