@@ -79,9 +79,9 @@ namespace DorneBex
 			}
 		}
 
-		private IEnumerator LoadSceneAsync(string in_LevelName, float in_MinLoadTime)
+		private IEnumerator LoadSceneAsync(string in_SceneName, float in_MinLoadTime)
 		{
-			m_AsyncOperation = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(in_LevelName);
+			m_AsyncOperation = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(in_SceneName);
 
 			// With a minimum time, scene activation waits until the timer runs out, even if
 			// loading has finished.

@@ -40,14 +40,14 @@ namespace DorneBex
 				m_IsInit = true;
 			}
 
-			int l_ScreenX = m_InitialGroundedLookUp.GetLength(0);
-			int l_ScreenY = m_InitialGroundedLookUp.GetLength(1);
+			int l_SizeX = m_InitialGroundedLookUp.GetLength(0);
+			int l_SizeY = m_InitialGroundedLookUp.GetLength(1);
 
 			// Each reuse restores the initial ground, which removes holes registered during the
 			// last use.
-			for (int l_X = 0; l_X < l_ScreenX; l_X++)
+			for (int l_X = 0; l_X < l_SizeX; l_X++)
 			{
-				for (int l_Y = 0; l_Y < l_ScreenY; l_Y++)
+				for (int l_Y = 0; l_Y < l_SizeY; l_Y++)
 				{
 					m_GroundedLookUp[l_X, l_Y] = m_InitialGroundedLookUp[l_X, l_Y];
 				}

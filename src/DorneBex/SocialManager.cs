@@ -108,7 +108,7 @@ namespace DorneBex
                 // first level in theme dependend.
                 if (LevelConfiguration.Instance.IsFirstLevelOfTheme(l_Progress))
                 {
-                    int l_CheckTheme = 0; int l_GeleeToSpend = 0;
+                    int l_AffordableTheme = 0; int l_GeleeToSpend = 0;
 
                     for (int level = 0; level < l_Progress; level++)
                     {
@@ -124,7 +124,7 @@ namespace DorneBex
                             break;
                         }
 
-                        l_CheckTheme = themeIndex;
+                        l_AffordableTheme = themeIndex;
                     }
 
                     // Progress at or past LevelCount counts as finished and goes to the last
@@ -133,7 +133,7 @@ namespace DorneBex
                     {
                         Add(ref this.m_FriendsPerThemeEnd[LevelConfiguration.Instance.ThemeCount - 1], friendData);
                     }
-                    else if (l_CheckTheme != (int)LevelConfiguration.Instance.Levels[l_Progress].Theme)
+                    else if (l_AffordableTheme != (int)LevelConfiguration.Instance.Levels[l_Progress].Theme)
                     {
                         // A friend at the first level of a theme their gelee does not pay for is
                         // listed at the end of the preceding theme. For example, a friend at the
