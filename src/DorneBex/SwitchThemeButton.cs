@@ -56,9 +56,9 @@ namespace DorneBex
                 if (m_IsLocked)
                 {
                     // Locked buttons must not play their click animations.
-                    foreach (UIPlayAnimation tween in GetComponents<UIPlayAnimation>())
+                    foreach (UIPlayAnimation playAnimation in GetComponents<UIPlayAnimation>())
                     {
-                        tween.enabled = false;
+                        playAnimation.enabled = false;
                     }
                     m_LockSprite.gameObject.SetActive(true);
                 }

@@ -315,17 +315,17 @@ public class VictoryMenu : Menu
 			}
 
 			// generate entries
-			List<FriendData> list = SocialManager.Instance.SocialData.GetHighscores(m_LevelIndex);
-			bool concatenated = false;
+			List<FriendData> friends = SocialManager.Instance.SocialData.GetHighscores(m_LevelIndex);
+			bool isUserListed = false;
 			int lastRanking = 0;
 			int lastScore = int.MaxValue;
 			int equalRankedSteps = 0;
 
 			int userRankedScore = PlayerData.Instance.GetScoreForLevel(m_LevelIndex);
 
-			for (int i = 0; i < Mathf.Min(list.Count, 5); i++)
+			for (int i = 0; i < Mathf.Min(friends.Count, 5); i++)
 			{
-				FriendData friend = list[i];
+				FriendData friend = friends[i];
 				GameObject highscoreEntry;
 				int friendScore = friend.Highscores[m_LevelIndex];
 
@@ -339,14 +339,14 @@ public class VictoryMenu : Menu
 					equalRankedSteps++;
 				}
 
-				if (!concatenated && userRankedScore >= friendScore)
+				if (!isUserListed && userRankedScore >= friendScore)
 				{
 					highscoreEntry = GameObject.Instantiate(m_HighscoreEntryPrefab) as GameObject;
 					highscoreEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, userRankedScore, SocialManager.Instance.SocialData.UserTexture, lastRanking, null, true);
 					highscoreEntry.transform.parent = grid.transform;
 					highscoreEntry.transform.localScale = Vector3.one;
 
-					concatenated = true;
+					isUserListed = true;
 
 					if (userRankedScore > friendScore)
 					{
@@ -365,7 +365,7 @@ public class VictoryMenu : Menu
 				lastScore = friendScore;
 			}
 
-			if (!concatenated)
+			if (!isUserListed)
 			{
 				GameObject highscoreEntry = GameObject.Instantiate(m_HighscoreEntryPrefab) as GameObject;
 				highscoreEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, userRankedScore, SocialManager.Instance.SocialData.UserTexture, lastRanking + 1 + equalRankedSteps, null, true);
