@@ -132,7 +132,7 @@ namespace DorneBex
 					{
 						// High platforms return the row plus 1.5. Ground low enough returns
 						// GROUND_HEIGHT.
-						return l_RealY > Constants.GROUND_HEIGHT ? (float)l_RealY + 1.5f : Constants.GROUND_HEIGHT;
+						return l_RealY > Constants.GROUND_HEIGHT ? l_RealY + 1.5f : Constants.GROUND_HEIGHT;
 					}
 				}
 			}

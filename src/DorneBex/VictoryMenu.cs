@@ -341,7 +341,7 @@ public class VictoryMenu : Menu
 
 				if (!isUserListed && userRankedScore >= friendScore)
 				{
-					highscoreEntry = GameObject.Instantiate(m_HighscoreEntryPrefab) as GameObject;
+					highscoreEntry = GameObject.Instantiate(m_HighscoreEntryPrefab);
 					highscoreEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, userRankedScore, SocialManager.Instance.SocialData.UserTexture, lastRanking, null, true);
 					highscoreEntry.transform.parent = grid.transform;
 					highscoreEntry.transform.localScale = Vector3.one;
@@ -358,7 +358,7 @@ public class VictoryMenu : Menu
 					}
 				}
 
-				highscoreEntry = GameObject.Instantiate(m_HighscoreEntryPrefab) as GameObject;
+				highscoreEntry = GameObject.Instantiate(m_HighscoreEntryPrefab);
 				highscoreEntry.GetComponent<HighscoreEntry>().Init(friend.Name, friendScore, friend.UserTexture, lastRanking, friend);
 				highscoreEntry.transform.parent = grid.transform;
 				highscoreEntry.transform.localScale = Vector3.one;
@@ -367,7 +367,7 @@ public class VictoryMenu : Menu
 
 			if (!isUserListed)
 			{
-				GameObject highscoreEntry = GameObject.Instantiate(m_HighscoreEntryPrefab) as GameObject;
+				GameObject highscoreEntry = GameObject.Instantiate(m_HighscoreEntryPrefab);
 				highscoreEntry.GetComponent<HighscoreEntry>().Init(SocialManager.Instance.SocialData.UserName, userRankedScore, SocialManager.Instance.SocialData.UserTexture, lastRanking + 1 + equalRankedSteps, null, true);
 				highscoreEntry.transform.parent = grid.transform;
 				highscoreEntry.transform.localScale = Vector3.one;
