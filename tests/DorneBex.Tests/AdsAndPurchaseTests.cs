@@ -10,7 +10,7 @@ using Xunit;
 namespace DorneBex.Tests
 {
 	/// <summary>
-	/// Ads and purchases (issue 5): booster buttons, test ad button, the ad on quitting, gelee packages;
+	/// Ads and purchases: booster buttons, test ad button, the ad on quitting, gelee packages;
 	/// and the branches they rest on.
 	/// </summary>
 	public class AdsAndPurchaseTests

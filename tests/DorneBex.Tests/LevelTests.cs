@@ -6,7 +6,7 @@ using Xunit;
 namespace DorneBex.Tests
 {
 	/// <summary>
-	/// The level (issue 4): run, pickups and enemies, holes, tasks, tutorial, game over, victory,
+	/// The level: run, pickups and enemies, holes, tasks, tutorial, game over, victory,
 	/// pause; and the rules they rest on. Each starts at the main menu and plays a level's scene as
 	/// the example builds it.
 	/// </summary>

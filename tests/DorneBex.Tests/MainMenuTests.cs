@@ -7,7 +7,7 @@ using Xunit;
 namespace DorneBex.Tests
 {
 	/// <summary>
-	/// The main menu (issue 3): level map, Level menu and play, themes, options, rating, store and web
+	/// The main menu: level map, Level menu and play, themes, options, rating, store and web
 	/// buttons, debug window, navigation bar; and the rules they rest on.
 	/// </summary>
 	public class MainMenuTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace DorneBex.Tests
 {
 	/// <summary>
-	/// Social login and online sync (issue 6): the Facebook button, the backend sync, friends on the map
+	/// Social login and online sync: the Facebook button, the backend sync, friends on the map
 	/// and in the Level and victory menus' lists; and the rules and error paths they rest on.
 	/// </summary>
 	public class SocialTests
