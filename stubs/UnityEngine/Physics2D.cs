@@ -59,7 +59,7 @@ namespace UnityEngine
 		/// <inheritdoc/>
 		internal override Bounds ComputeBounds()
 		{
-			return Bounds.FromLocal(transform, (Vector3)offset, (Vector3)(m_Size * 0.5f));
+			return Bounds.FromLocal(transform, offset, m_Size * 0.5f);
 		}
 
 		#endregion
@@ -87,7 +87,7 @@ namespace UnityEngine
 			// As in the engine, the circle is scaled by the larger of the x and y scales.
 			Vector3 l_Scale = transform.lossyScale;
 			float l_Radius = m_Radius * Math.Max(Math.Abs(l_Scale.x), Math.Abs(l_Scale.y));
-			Vector3 l_Center = Bounds.FromLocal(transform, (Vector3)offset, Vector3.zero).center;
+			Vector3 l_Center = Bounds.FromLocal(transform, offset, Vector3.zero).center;
 			return new Bounds(l_Center, new Vector3(l_Radius * 2f, l_Radius * 2f, 0f));
 		}
 

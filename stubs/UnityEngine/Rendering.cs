@@ -127,7 +127,7 @@ namespace UnityEngine
 			{
 				Vector2 l_Size = m_Rect.size / m_PixelsPerUnit;
 				Vector2 l_Center = new Vector2((0.5f - m_Pivot.x) * l_Size.x, (0.5f - m_Pivot.y) * l_Size.y);
-				return new Bounds((Vector3)l_Center, (Vector3)l_Size);
+				return new Bounds(l_Center, l_Size);
 			}
 		}
 
