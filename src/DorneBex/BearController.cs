@@ -985,8 +985,8 @@ namespace DorneBex
 			Vector3 prdictedLeftPos = m_LeftGroundCheck.position + tmpDistance;
 			Vector3 prdictedRightPos = m_RightGroundCheck.position + tmpDistance;
 
-			m_GroundHeightLeft = SectionSpawner.Instance.GetClosedGroundHeight(prdictedLeftPos.x, transform.position.y);
-			m_GroundHeightRight = SectionSpawner.Instance.GetClosedGroundHeight(prdictedRightPos.x, transform.position.y);
+			m_GroundHeightLeft = SectionSpawner.Instance.GetClosestGroundHeight(prdictedLeftPos.x, transform.position.y);
+			m_GroundHeightRight = SectionSpawner.Instance.GetClosestGroundHeight(prdictedRightPos.x, transform.position.y);
 
 			// A side counts as grounded when its next-frame point is at or below the ground and
 			// the body is not already below it; the 0.0001 tolerance keeps a body resting exactly

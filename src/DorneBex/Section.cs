@@ -112,7 +112,7 @@ namespace DorneBex
 			return m_InitialGroundedLookUp;
 		}
 
-		public float GetClosedGroundHeight(float in_X, float in_Y)
+		public float GetClosestGroundHeight(float in_X, float in_Y)
 		{
 			int l_RealX = (int)(in_X - transform.position.x);
 			// Clamped to the top row, and the search goes downward. Row 0 is never checked.

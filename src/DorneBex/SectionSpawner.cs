@@ -215,7 +215,7 @@ namespace DorneBex
             m_IsGoalSpawned = true;
         }
 
-        public float GetClosedGroundHeight(float in_X, float in_Y)
+        public float GetClosestGroundHeight(float in_X, float in_Y)
         {
             if (m_CurrentSections.Count == 0)
             {
@@ -241,7 +241,7 @@ namespace DorneBex
                     l_Section = m_CurrentSections[1];
                 }
             }
-            return l_Section.GetClosedGroundHeight(in_X, in_Y);
+            return l_Section.GetClosestGroundHeight(in_X, in_Y);
         }
 
         public Section GetSection(float in_X)

@@ -453,7 +453,7 @@ namespace DorneBex.Tests
 			Assert.Contains("bear=Running", Game.Do("run 1.5"));
 			Assert.False(l_Board.enabled);
 			Assert.Equal(0, EventTracker.Instance.FallsInHole);
-			Assert.Equal(Constants.GROUND_HEIGHT, SectionSpawner.Instance.GetClosedGroundHeight(96f, Constants.GROUND_HEIGHT));
+			Assert.Equal(Constants.GROUND_HEIGHT, SectionSpawner.Instance.GetClosestGroundHeight(96f, Constants.GROUND_HEIGHT));
 		}
 
 		[Fact]
