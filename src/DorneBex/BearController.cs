@@ -981,9 +981,9 @@ namespace DorneBex
 			if (CharacterState.Pitfall.Equals(CurrentState))
 				return false;
 
-			Vector3 tmpDistance = GetNextPositionInAir(true) - transform.position;
-			Vector3 prdictedLeftPos = m_LeftGroundCheck.position + tmpDistance;
-			Vector3 prdictedRightPos = m_RightGroundCheck.position + tmpDistance;
+			Vector3 predictedMove = GetNextPositionInAir(true) - transform.position;
+			Vector3 prdictedLeftPos = m_LeftGroundCheck.position + predictedMove;
+			Vector3 prdictedRightPos = m_RightGroundCheck.position + predictedMove;
 
 			m_GroundHeightLeft = SectionSpawner.Instance.GetClosestGroundHeight(prdictedLeftPos.x, transform.position.y);
 			m_GroundHeightRight = SectionSpawner.Instance.GetClosestGroundHeight(prdictedRightPos.x, transform.position.y);
