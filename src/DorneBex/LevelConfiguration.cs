@@ -140,16 +140,16 @@ namespace DorneBex
 			return GetLevel(GetLevelIDBySceneName(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name));
 		}
 
-        public int GetNumberOfLevelsBefore(ThemeType in_Theme)
+        public int GetNumberOfLevelsUpTo(ThemeType in_Theme)
         {
-            return GetNumberOfLevelsBefore((int)in_Theme);
+            return GetNumberOfLevelsUpTo((int)in_Theme);
         }
 
         /// <summary>
         /// Counts every level whose theme value is at most the given one, so this includes the
         /// given theme. With themes 0,0,1,1,1 and id 0 it returns 2.
         /// </summary>
-        public int GetNumberOfLevelsBefore(int in_ThemeId)
+        public int GetNumberOfLevelsUpTo(int in_ThemeId)
         {
             int count = 0;
             foreach (Level l in m_Levels)
@@ -192,7 +192,7 @@ namespace DorneBex
         {
             for (int theme = 0; theme < m_Themes.Count; ++theme)
             {
-                int indexOfLevel = in_Level - GetNumberOfLevelsBefore(theme);
+                int indexOfLevel = in_Level - GetNumberOfLevelsUpTo(theme);
                 if (indexOfLevel == 0)
                     return true;
                 if (indexOfLevel < 0)
@@ -257,7 +257,7 @@ namespace DorneBex
         {
             get 
             {
-                return (PlayerData.Instance.Progress == GetNumberOfLevelsBefore(PlayerData.Instance.Theme));
+                return (PlayerData.Instance.Progress == GetNumberOfLevelsUpTo(PlayerData.Instance.Theme));
             }
         }
 

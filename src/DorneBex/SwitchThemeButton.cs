@@ -103,13 +103,13 @@ namespace DorneBex
                 if (m_IsPointingLeft)
                 {
                     // Left arrow pulses while progress is still before this theme's first level.
-                    m_Tweener.enabled = PlayerData.Instance.Progress < LevelConfiguration.Instance.GetNumberOfLevelsBefore((int)m_ThemeType);
+                    m_Tweener.enabled = PlayerData.Instance.Progress < LevelConfiguration.Instance.GetNumberOfLevelsUpTo((int)m_ThemeType);
                 }
                 else
                 {
                     // Right arrow pulses once progress is past the levels that come before the
                     // previous theme.
-                    m_Tweener.enabled = PlayerData.Instance.Progress > LevelConfiguration.Instance.GetNumberOfLevelsBefore(m_ThemeType - 1);
+                    m_Tweener.enabled = PlayerData.Instance.Progress > LevelConfiguration.Instance.GetNumberOfLevelsUpTo(m_ThemeType - 1);
                 }
             }
         }

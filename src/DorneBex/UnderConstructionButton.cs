@@ -37,7 +37,7 @@ namespace DorneBex
             {
                 // Uses >= where SwitchThemeButton uses >, so this button starts pulsing one level
                 // earlier.
-                m_Tweener1.enabled = PlayerData.Instance.Progress >= LevelConfiguration.Instance.GetNumberOfLevelsBefore(in_ThemeType - 1);
+                m_Tweener1.enabled = PlayerData.Instance.Progress >= LevelConfiguration.Instance.GetNumberOfLevelsUpTo(in_ThemeType - 1);
             }
         }
 
