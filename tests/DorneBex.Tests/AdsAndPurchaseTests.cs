@@ -17,7 +17,7 @@ namespace DorneBex.Tests
 	{
 		#region Fields
 
-		private const string HAT_CLIP = "BoostButton@FlyIn";
+		private const string BOOSTER_CLIP = "BoostButton@FlyIn";
 
 		#endregion
 
@@ -31,7 +31,7 @@ namespace DorneBex.Tests
 			MainMenuTests.Played(15, 20, 25);
 			Game.Do("run 2.5");
 			Game.Do("click LevelButton" + Scenes.HAT_BOOSTER_LEVEL);
-			AnimationState l_FadeIn = GameObject.Find("HatBoosterButton").GetComponent<Animation>()[HAT_CLIP];
+			AnimationState l_FadeIn = GameObject.Find("HatBoosterButton").GetComponent<Animation>()[BOOSTER_CLIP];
 
 			Game.Do("run 1");
 			Assert.Equal(0.0f, l_FadeIn.time);
@@ -144,13 +144,13 @@ namespace DorneBex.Tests
 			Game.Do("click HatBoosterButton");
 			Assert.Empty(l_Logs);
 			Assert.False(l_Hat.isPlaying);
-			Assert.Equal(0.0f, l_Hat[HAT_CLIP].time);
+			Assert.Equal(0.0f, l_Hat[BOOSTER_CLIP].time);
 
 			Advertisement.TestIsReady = true;
 			Game.Do("run 0.75");
 			Assert.True(l_Hat.isPlaying);
 			Assert.False(l_Hole.isPlaying);
-			Assert.Equal(0.0f, l_Hole[HAT_CLIP].time);
+			Assert.Equal(0.0f, l_Hole[BOOSTER_CLIP].time);
 			Game.Do("click HoleBoosterButton");
 			Assert.Empty(l_Logs);
 
